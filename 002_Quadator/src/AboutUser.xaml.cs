@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Quadator.Services;
 using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
 using Rg.Plugins.Popup.Services;
-using Quadator.PopUp;
 using Plugin.DeviceInfo;
 using System.ComponentModel.Design;
 using System.Threading;
 using System.IO;
 using Plugin.Media.Abstractions;
-using Quadator.CustomControls;
 using Plugin.Media;
 using FFImageLoading.Forms;
 

@@ -515,6 +515,48 @@ namespace Quadator
         }
 
         /// <summary>
+        /// Accepts a pending match; the reply carries the passes left.
+        /// </summary>
+        public async Task<Userlikes> AcceptMatch(string userid, string matchId, bool isRefereshRequired = true)
+        {
+            Userlikes _Userlikes = new Userlikes();
+            var url = new Uri(string.Format(Constants.Base_URL + "auth/acceptMatch", string.Empty));
+            try
+            {
+                var keyValues = new List<KeyValuePair<string, string>>
+                {
+                new KeyValuePair<string, string>("userId", userid),
+                new KeyValuePair<string, string>("matchId", matchId)
+            };
+
+                BindToken();
+
+                var rs = await client.PostAsync(url, new FormUrlEncodedContent(keyValues));
+                var settings = new JsonSerializerSettings
+                {
+                    NullValueHandling = NullValueHandling.Ignore,
+                    MissingMemberHandling = MissingMemberHandling.Ignore
+                };
+
+                var resultContent = await rs.Content.ReadAsStringAsync();
+
+                _Userlikes = JsonConvert.DeserializeObject<Userlikes>(resultContent, settings);
+
+                if (CheckForRefereshTokenv1(_Userlikes) && isRefereshRequired)
+                {
+                    _Userlikes = await App.restmanager.AcceptMatch(userid, matchId, false);
+                }
+            }
+            catch (Exception ex)
+            {
+                _Userlikes.error = ex.Message;
+                Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, "Apiservice-AcceptMatch"));
+
+            }
+            return _Userlikes;
+        }
+
+        /// <summary>
         /// Starts or updates the chat status between myId and matchId. Same single-retry rule as
         /// the other authenticated calls.
         /// </summary>

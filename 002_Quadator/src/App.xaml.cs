@@ -207,7 +207,13 @@ namespace Quadator
         }
         protected override void OnSleep()
         {
-            // Handle when your app sleeps
+            // Leaves the connection up while a chat page holds the context; otherwise it drops all
+            // but the kept channels and discards the client.
+            if (PubnubHelper.chatcontext == null)
+            {
+                PubnubHelper.unSubscribeExceptChannels();
+                PubnubHelper.pubnub = null;
+            }
         }
 
         protected override void OnResume()

@@ -10,6 +10,67 @@ namespace Quadator
 {
 	public partial class Dashboard : ContentPage
     {
+		List<Match> _matchprofiles = new List<Match>();
+		Match _currentmatch;
+		int profileImageCount;
+		bool originfromLogin;
+
+		/// <summary>
+		/// Just after a login or sign-up (originfromLogin) the suggestions come with the signed-in
+		/// user or from the server; on a cold start the saved session is resumed first.
+		/// </summary>
+		public Dashboard(bool originfromLogin)
+		{
+			InitializeComponent();
+			NavigationPage.SetHasNavigationBar(this, false);
+			NavigationPage.SetBackButtonTitle(this, "");
+			this.originfromLogin = originfromLogin;
+			if (originfromLogin)
+			{
+				if (Constants.LoginUser.matches != null && Constants.LoginUser.matches.Count > 0)
+				{
+					_matchprofiles = Constants.LoginUser.matches;
+					_currentmatch = _matchprofiles.FirstOrDefault();
+					getvalues();
+				}
+				else
+				{
+					refreshMatchesV2();
+				}
+			}
+			else
+			{
+				Getuserdetail(int.Parse(Helperclass.GetFromSharedPref(Constants.UseridKey)));
+			}
+		}
+
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			PubnubHelper.Dashboardcontext = this;
+			PubnubHelper.chatcontext = null;
+			PubnubHelper.Matchcontext = null;
+			App.Navigation = App.MainNavigationPage.Navigation;
+			Profilemenu.IsEnabled = true;
+			CheckUnreadNotification(Constants.unreadmassage);
+		}
+
+		/// <summary>
+		/// Shows _currentmatch: its photos, position dots and details.
+		/// </summary>
+		public void getvalues()
+		{
+			profileImageCount = ProfileCard.Show(this, _currentmatch);
+		}
+
+		/// <summary>
+		/// Marks the chat button while there are unread messages.
+		/// </summary>
+		public void CheckUnreadNotification(bool flag)
+		{
+			unreadbadge.IsVisible = flag;
+		}
+
 		#region Dashboard scrolleer
 
 		/// <summary>

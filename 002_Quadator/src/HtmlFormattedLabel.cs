@@ -21,7 +21,7 @@ namespace Quadator
             BindableProperty.Create(
                 "Lines",
                 typeof(int),
-                typeof(MultiLineLabel),
+                typeof(HtmlFormattedLabel),
                 _defaultLineSetting,
                 BindingMode.OneWay);
 

@@ -19,7 +19,7 @@ namespace Quadator
         string _mycolor;
         string fromscreen;
         List<MyLikes> _matchprofiles;
-        public InitateConversation(string _gender,string _profileImage,string _firstName,string _mode,string _fromscreen,int matchID, string matchInterestedIn,List<MyLikes> _pendingUlikes)
+        public InitateConversation(string _gender,string _profileImage,string _firstName,string _mode,string _fromscreen,int matchID, string matchInterestedIn,List<MyLikes> _pendingUlikes = null)
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);

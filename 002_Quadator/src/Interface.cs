@@ -47,6 +47,7 @@ namespace Quadator
         Task<Passwordrestdata> ForgotPasswordreset(int _userid, string _password);
         Task<NotificationCount> GetNotificationCount(int _userid, bool isRefereshRequired = true);
         Task<NotificationCount> ResetNotificationCount(int _userid, bool isRefereshRequired = true);
+        Task<Userlikes> AcceptMatch(string userid, string matchId, bool isRefereshRequired = true);
     }
 
     /// <summary>

@@ -88,6 +88,8 @@ namespace Quadator
             }
         }
         public string matchTimeMode { get; set; }
+        public int userId { get; set; }
+        public string matchId { get; set; }
         public int id { get; set; }
         public string firstName { get; set; }
         public string lastName { get; set; }
@@ -226,6 +228,43 @@ namespace Quadator
     {
         public List<MyLikes> myPendingMatch { get; set; }
         public List<MyLikes> myCompletedMatch { get; set; }
+        public PassCounts passCounts { get; set; }
+    }
+
+    /// <summary>
+    /// The passes left after a pending match was accepted; its text is their total.
+    /// </summary>
+    public class PassCounts
+    {
+        public int matches { get; set; }
+        public int messages { get; set; }
+        public int bonusDates { get; set; }
+
+        public override string ToString()
+        {
+            return (matches + messages + bonusDates).ToString();
+        }
+    }
+
+    /// <summary>
+    /// Another user's profile as the server sends it (getUser, suggestions): a MyLikes with the
+    /// platform-wide average ratings.
+    /// </summary>
+    public class Match : MyLikes
+    {
+        public double quadatorProfileRating { get; set; }
+        public double quadatorCommunicationRating { get; set; }
+        public double quadatorFollowRating { get; set; }
+        public double quadatorAverageRating { get; set; }
+    }
+
+    /// <summary>
+    /// Identifies a pending match from a notification: who liked (indentifierId) and the match.
+    /// </summary>
+    public class UserMatchlist
+    {
+        public int indentifierId { get; set; }
+        public int matchId { get; set; }
     }
     public class Userlikes : ModelBase
     {

@@ -41,6 +41,9 @@ namespace Quadator
 
         MyLikes _myMatchlist;
         public List<MyLikes> mylikes { get; set; }
+        List<MyLikes> _matchprofiles;
+        MyLikes _currentmatch;
+        int profileImageCount;
 
         /// <summary>
         /// Shows only the first queued like; an empty list throws here and lands in the catch,
@@ -51,6 +54,10 @@ namespace Quadator
             InitializeComponent();
             try
             {
+                // The queue of likes to answer; the head is the profile on screen.
+                _matchprofiles = _pendingUlikes;
+                _currentmatch = _matchprofiles.FirstOrDefault();
+                getvalues();
 
                 _myMatchlist = _pendingUlikes[0];
                 _matchedUsers = new ObservableCollection<ProfileImage>(_myMatchlist.profileImages);
@@ -85,6 +92,14 @@ namespace Quadator
             }
 
 
+        }
+
+        /// <summary>
+        /// Shows _currentmatch: its photos, position dots and details.
+        /// </summary>
+        void getvalues()
+        {
+            profileImageCount = ProfileCard.Show(this, _currentmatch);
         }
 
         private void itemselected(object sender, Xamarin.Forms.SelectedItemChangedEventArgs args)
@@ -130,34 +145,6 @@ namespace Quadator
             }
 
         }
-        private void back()
-        {
-            try
-            {
-                if (App.currentPlatform == "iOS")
-                {
-                    (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromLeft;
-                    App.MainNavigationPage.PopAsync(true);
-                }
-                if (App.currentPlatform == "Android")
-                {
-                    (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
-                    App.MainNavigationPage.PopAsync(true);
-                }
-            }
-            catch (Exception e)
-            {
-
-                CrashlyticsKit.Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(e, "PendingQueue"));
-            }
-        }
-
-        void BackClicked(object sender, System.EventArgs e)
-        {
-            back();
-        }
-
-
         //Description : to display end chat popup
         //Parameter : None
         void modalresult_Clicked(object sender, System.EventArgs e)

@@ -17,7 +17,6 @@ using CrashlyticsKit.Abstractions;
 using Xamarin.Essentials;
 using static Rg.Plugins.Popup.Extensions.NavigationExtensions;
 using static GeoCoordinatePortable.GeoCoordinate;
-using static Quadator.ProfilePopview;
 using NLog;
 
 namespace Quadator

@@ -151,6 +151,11 @@ namespace Quadator
         /// <summary>
         /// Coordinates are forwarded without range checks.
         /// </summary>
+        public Task<Userlikes> AcceptMatch(string userid, string matchId, bool isRefereshRequired = true)
+        {
+            return restService.AcceptMatch(userid, matchId, isRefereshRequired);
+        }
+
         public Task<Updatelocation> Updatelocation(int currentid,double Latitude, double Longitude, bool isRefereshRequired = true)
         {
             return restService.Updatelocation(currentid, Latitude,Longitude, isRefereshRequired);

@@ -1,4 +1,3 @@
-using Quadator.Views;
 using Xamarin.Forms;
 
 namespace Quadator

@@ -1,7 +1,6 @@
 using System;
 using CrashlyticsKit;
 using Quadator.Models;
-using Quadator.Utils;
 using Plugin.Connectivity;
 using Xamarin.Essentials;
 using Xamarin.Forms;

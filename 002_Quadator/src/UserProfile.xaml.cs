@@ -42,6 +42,10 @@ namespace Quadator
             }
         }
 
+        public UserProfile(string from, Match user = null) : this(from, user, null)
+        {
+        }
+
 
         void RatingClicked(System.Object sender, System.EventArgs e)
         {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.DeviceInfo;
-using Quadator.Helpers;
 using System.Threading;
 using Plugin.Connectivity;
 using Newtonsoft.Json;
