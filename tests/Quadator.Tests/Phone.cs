@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Threading;
+using Quadator.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -12,17 +14,31 @@ namespace Quadator.Tests
     /// <summary>The platform stand-in the app runs on, and waiting for what the app does.</summary>
     static class Phone
     {
-        public static void Start()
+        static Phone()
         {
+            // The app's files (preferences, chat database, log) go to a folder of this test run.
+            var home = Path.Combine(Path.GetTempPath(), "quadator-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Forms.Init(null, null);
+            DependencyService.Register<ISQLite, SQLite_Android>();
         }
 
-        public static T Run<T>(Func<T> func)
-        {
-            Start();
-            return MainThread.Invoke(func);
-        }
+        public static T Run<T>(Func<T> func) => MainThread.Invoke(func);
 
         public static void Run(Action action) => Run(() => { action(); return true; });
+
+        /// <summary>Waits until the condition, checked on the main thread, holds.</summary>
+        public static void WaitUntil(Func<bool> condition, string what, int seconds = 10)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!Run(condition))
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("waited for " + what);
+                Thread.Sleep(20);
+            }
+        }
     }
 }
