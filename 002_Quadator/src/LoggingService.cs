@@ -1,14 +1,10 @@
 using System;
-using System.IO;
 using NLog;
-using NLog.Config;
-using NLog.Targets;
 
 namespace Quadator
 {
     /// <summary>
-    /// ILoggingService on NLog. Without a configuration of the platform's, the log goes to
-    /// quadator.log in the app's data folder.
+    /// ILoggingService on NLog, with the platform's NLog configuration.
     /// </summary>
     public class LoggingService : ILoggingService
     {
@@ -16,15 +12,6 @@ namespace Quadator
 
         public LoggingService()
         {
-            if (LogManager.Configuration == null)
-            {
-                var config = new LoggingConfiguration();
-                config.AddRuleForAllLevels(new FileTarget("file")
-                {
-                    FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Quadator", "quadator.log")
-                });
-                LogManager.Configuration = config;
-            }
             logger = LogManager.GetLogger("Quadator");
         }
 

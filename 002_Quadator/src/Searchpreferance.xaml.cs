@@ -248,6 +248,20 @@ namespace Quadator
                                     {
                                         Helperclass.SaveInSharedPref(Constants.UseridKey, Constants.LoginUser.id.ToString());
 
+                                        if(Constants.UseTokens)
+                                        {
+                                            // The session token is stored only when it is
+                                            // non-blank and longer than 15 characters. Anything
+                                            // shorter is reported to Crashlytics and not saved.
+                                            if(!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)
+                                            {
+                                                Helperclass.SaveInSharedPref(Constants.TokenKey, Constants.LoginUser.token);
+                                            }else
+                                            {
+                                                Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData("Null token", "searchprefearance-nextstep"));
+                                            }
+                                        }
+
                                         // The device token is registered only when it differs from
                                         // the last one and the returned user has a positive id.
                                         if (Constants.lastDeviceToken !=  Constants.DeviceToken)
@@ -268,19 +282,6 @@ namespace Quadator
                                             Helperclass.LogData("APP:searchprefearance- same device token", "Info");
                                         }
 
-                                        if(Constants.UseTokens)
-                                        {
-                                            // The session token is stored only when it is
-                                            // non-blank and longer than 15 characters. Anything
-                                            // shorter is reported to Crashlytics and not saved.
-                                            if(!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)
-                                            {
-                                                Helperclass.SaveInSharedPref(Constants.TokenKey, Constants.LoginUser.token);
-                                            }else
-                                            {
-                                                Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData("Null token", "searchprefearance-nextstep"));
-                                            }
-                                        } 
                                     }
 
 

@@ -13,7 +13,7 @@ namespace Quadator.Droid
     {
         public SQLiteConnection GetConnection()
         {
-            var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Quadator.db3");
+            var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "Quadator.db3");
             return new SQLiteConnection(path);
         }
     }

@@ -76,5 +76,11 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
+
+        /// <summary>What the OS does to start the activity.</summary>
+        public void PerformCreate(Bundle savedInstanceState)
+        {
+            OnCreate(savedInstanceState);
+        }
     }
 }

@@ -30,6 +30,13 @@ namespace Xamarin.Forms
                     return;
                 initialized = true;
                 Device.PlatformServices = new AndroidPlatformServices();
+                // The app's log (NLog), as the app's NLog.config asset would set it up on a phone.
+                var log = new NLog.Config.LoggingConfiguration();
+                log.AddRuleForAllLevels(new NLog.Targets.FileTarget("file")
+                {
+                    FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Quadator", "quadator.log")
+                });
+                NLog.LogManager.Configuration = log;
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
                 MessagingCenter.Subscribe<Page, AlertArguments>(sync, Page.AlertSignalName, (page, args) => PhoneScreen.Add(args));
@@ -215,7 +222,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage();
 
         public void OpenUriAction(Uri uri) => PhoneScreen.OpenUri(uri);
 
@@ -235,6 +242,21 @@ namespace Xamarin.Forms.Platform.Android
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 20)));
+
+        /// <summary>The app's storage (image cache): a folder in the user's data folder.</summary>
+        class FolderStorage : IIsolatedStorageFile
+        {
+            static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Quadator", "store");
+
+            static string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
+        }
 
         class TimerTicker : Ticker
         {

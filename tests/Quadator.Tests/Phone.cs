@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Quadator.Droid;
 using Xamarin.Forms;
@@ -29,12 +30,57 @@ namespace Quadator.Tests
 
         public static void Run(Action action) => Run(() => { action(); return true; });
 
+        /// <summary>Starts the app as the phone does, against the server, with no saved user unless keepUser.</summary>
+        public static void Launch(TestServer server, bool keepUser = false)
+        {
+            Constants.Base_URL = Constants.ChatOrigin = server.Url;
+            MainThread.UnhandledExceptions.Clear();
+            Run(() =>
+            {
+                PhoneScreen.DismissAll();
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
+                if (!keepUser)
+                    Xamarin.Essentials.Preferences.Clear();
+                Constants.LoginUser = null;
+                new MainActivity().PerformCreate(null);
+            });
+        }
+
+        public static Page Screen => Run(() => FormsAppCompatActivity.CurrentPage);
+
+        public static T WaitFor<T>() where T : Page
+        {
+            WaitUntil(() => FormsAppCompatActivity.CurrentPage is T, typeof(T).Name);
+            return (T)Screen;
+        }
+
+        /// <summary>A view of the current page by x:Name, or else by its text.</summary>
+        public static T Find<T>(string name) where T : Element => Run(() =>
+            FormsAppCompatActivity.CurrentPage.FindByName<T>(name)
+            ?? Views.All(FormsAppCompatActivity.CurrentPage).OfType<T>().FirstOrDefault(v => (v as Button)?.Text == name || (v as Label)?.Text == name)
+            ?? throw new InvalidOperationException(name + " is not on " + FormsAppCompatActivity.CurrentPage));
+
+        public static void Tap(string name) => Finger.Tap(Find<Element>(name));
+
+        public static void Type(string name, string text) => Finger.Type(Find<InputView>(name), text);
+
+        /// <summary>Waits for an alert, answers it and returns its text.</summary>
+        public static string Alert(bool accept = true)
+        {
+            WaitUntil(() => PhoneScreen.TopAlert != null, "an alert");
+            var text = PhoneScreen.TopAlert.Message;
+            Run(() => PhoneScreen.AnswerAlert(accept));
+            return text;
+        }
+
         /// <summary>Waits until the condition, checked on the main thread, holds.</summary>
         public static void WaitUntil(Func<bool> condition, string what, int seconds = 10)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!Run(condition))
             {
+                if (MainThread.UnhandledExceptions.TryDequeue(out var crash))
+                    throw new InvalidOperationException("the app crashed on the main thread", crash);
                 if (DateTime.UtcNow > end)
                     throw new TimeoutException("waited for " + what);
                 Thread.Sleep(20);
