@@ -381,8 +381,8 @@ namespace Quadator
                             Device.BeginInvokeOnMainThread(() =>
                             {
                                 (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
-                                // The whole list is handed over, but PendingQueue only displays
-                                // the first entry.
+                                // The whole list is handed over; PendingQueue shows it one
+                                // profile at a time.
                                 App.MainNavigationPage.PushAsync(new PendingQueue(_pendingUlikes));
                             });
 

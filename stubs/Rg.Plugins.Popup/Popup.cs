@@ -79,14 +79,10 @@ namespace Rg.Plugins.Popup.Services
                 await PopAsync(animate);
         }
 
-        /// <summary>Pages change on the main thread; callers on worker threads get a task that ends once it ran.</summary>
+        /// <summary>Pages change on the main thread after the caller's code has run, as after an
+        /// animation; the task ends once the change is done.</summary>
         static Task OnMainThread(Action action)
         {
-            if (!Device.IsInvokeRequired)
-            {
-                action();
-                return Task.CompletedTask;
-            }
             var done = new TaskCompletionSource<bool>();
             Device.BeginInvokeOnMainThread(() =>
             {

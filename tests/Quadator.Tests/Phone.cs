@@ -46,6 +46,24 @@ namespace Quadator.Tests
             });
         }
 
+        /// <summary>Saves a signed-in user on the phone, as a past sign-in did.</summary>
+        public static void SaveSession(Newtonsoft.Json.Linq.JToken user) => Run(() =>
+        {
+            Xamarin.Essentials.Preferences.Clear();
+            Helperclass.SaveInSharedPref(Constants.UseridKey, (string)user["id"]);
+            Helperclass.SaveInSharedPref(Constants.TokenKey, (string)user["token"]);
+        });
+
+        /// <summary>Opens the app signed in as the user, on the Dashboard.</summary>
+        public static Dashboard SignedIn(TestServer server, Newtonsoft.Json.Linq.JToken user)
+        {
+            SaveSession(user);
+            Launch(server, keepUser: true);
+            var dashboard = WaitFor<Dashboard>();
+            WaitUntil(() => Constants.LoginUser?.id == (int)user["id"], "the resumed session");
+            return dashboard;
+        }
+
         public static Page Screen => Run(() => FormsAppCompatActivity.CurrentPage);
 
         public static T WaitFor<T>() where T : Page

@@ -84,26 +84,19 @@ namespace Quadator.Tests
         }
     
 
-        static void SaveSession(Newtonsoft.Json.Linq.JToken user) => Phone.Run(() =>
-        {
-            Xamarin.Essentials.Preferences.Clear();
-            Helperclass.SaveInSharedPref(Constants.UseridKey, (string)user["id"]);
-            Helperclass.SaveInSharedPref(Constants.TokenKey, (string)user["token"]);
-        });
-
         [Fact]
         public void StartResumesASavedSessionOnTheDashboardAndAnInvalidOneGoesToLogin()
         {
             using var server = new TestServer();
             server.SignupActive("Ann", "ann@x.io", "5550000001", "Female", "Male", dob: "1990-1-1").Wait();
             var bob = server.SignupActive("Bob", "bob@x.io", "5550000002", "Male", "Female").Result["data"];
-            SaveSession(bob);
+            Phone.SaveSession(bob);
             Phone.Launch(server, keepUser: true);
             Phone.WaitFor<Dashboard>();
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text == "Ann, " + Helperclass.CalculateAge(new DateTime(1990, 1, 1)), "the first suggestion");
             Assert.Equal("Bob", Constants.LoginUser.firstName);
 
-            SaveSession(new Newtonsoft.Json.Linq.JObject { ["id"] = bob["id"], ["token"] = "" });
+            Phone.SaveSession(new Newtonsoft.Json.Linq.JObject { ["id"] = bob["id"], ["token"] = "" });
             Phone.Launch(server, keepUser: true);
             Phone.WaitFor<Login>();
             Assert.False(Xamarin.Essentials.Preferences.ContainsKey(Constants.UseridKey));
@@ -226,7 +219,7 @@ namespace Quadator.Tests
         {
             using var server = new TestServer();
             var bob = server.SignupActive("Bob", "bob@x.io", "5550000002", "Male", "Female").Result["data"];
-            SaveSession(bob);
+            Phone.SaveSession(bob);
             server.Post("auth/deleteUser", (string)bob["token"], ("userId", (string)bob["id"])).Wait();
             Phone.Launch(server, keepUser: true);
             Assert.Equal(Constants.Isprofiledelete, Phone.Alert());
