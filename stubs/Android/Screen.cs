@@ -95,9 +95,18 @@ namespace Xamarin.Forms.Platform.Android
         public static IEnumerable<Element> All(Element root)
         {
             yield return root;
-            foreach (var child in ((IElementController)root).LogicalChildren)
+            var children = root is ListView list ? Rows(list) : ((IElementController)root).LogicalChildren;
+            foreach (var child in children)
                 foreach (var element in All(child))
                     yield return element;
+        }
+
+        /// <summary>A list's rows, made from its template as a renderer makes them.</summary>
+        static IEnumerable<Element> Rows(ListView list)
+        {
+            var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            for (int index = 0; index < rows.Count; index++)
+                yield return rows[index];
         }
     }
 

@@ -123,5 +123,179 @@ namespace Quadator.Tests
             Phone.WaitFor<Dashboard>();
             Assert.Contains(((int)bob["id"], (int)ann["id"]), server.State.Blocks);
         }
+    
+        static Chat OpenConversation(TestServer server, JToken me, string with)
+        {
+            Phone.SignedIn(server, me);
+            Phone.Tap("chatmenu");
+            Phone.WaitFor<MatchQueue>();
+            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == with), "the conversation");
+            Phone.Tap(with);
+            return Phone.WaitFor<Chat>();
+        }
+
+        static void Match(TestServer server, JToken a, JToken b, bool chatStarted)
+        {
+            Like(server, a, b);
+            Like(server, b, a);
+            if (chatStarted)
+                foreach (var (me, other) in new[] { (a, b), (b, a) })
+                    server.Post("auth/initiateChatStatus", (string)me["token"], ("myId", (string)me["id"]), ("matchId", (string)other["id"]), ("userId", (string)me["id"])).Wait();
+        }
+
+        [Fact]
+        public void FromAChatTheMatchsProfileOpensAndUnmatchEndsTheConversation()
+        {
+            using var server = new TestServer();
+            var ann = User(server, "Ann", "Female", "Male");
+            var bob = User(server, "Bob", "Male", "Female");
+            Match(server, ann, bob, chatStarted: true);
+            OpenConversation(server, bob, "Ann");
+            Phone.Tap("first");
+            Phone.WaitFor<MatchUserProfile>();
+            Assert.StartsWith("Ann, ", Phone.Find<Label>("Username").Text);
+            Assert.Equal("0 mi away", Phone.Find<Label>("distance").Text);
+            Phone.Tap("backarrow");
+            Phone.WaitFor<Chat>();
+            Phone.Tap("menu");
+            Phone.Sheet("Unmatch This User");
+            Phone.WaitFor<MatchQueue>();
+            Assert.Null(server.State.FindMatch((int)ann["id"], (int)bob["id"]));
+        }
+
+        [Fact]
+        public void RatingADateAsksForTheStarsAndSendsThem()
+        {
+            using var server = new TestServer();
+            var ann = User(server, "Ann", "Female", "Male");
+            var bob = User(server, "Bob", "Male", "Female");
+            Match(server, ann, bob, chatStarted: true);
+            OpenConversation(server, ann, "Bob");
+            Phone.Tap("menu");
+            Phone.Sheet("Rate This User");
+            Phone.WaitFor<Swiping1>();
+            Phone.Tap("yes");
+            Phone.WaitFor<Swiping2>();
+            Phone.Tap("Submit Review");
+            Assert.Equal(Constants.authenticity_nullcheck, Phone.Alert());
+            foreach (var star in new[] { "pics4", "picc5", "picf3" })
+                Phone.Tap(star);
+            Phone.Tap("Submit Review");
+            Phone.WaitFor<Chat>();
+            var rating = server.State.Ratings.Single();
+            Assert.Equal((4.0, 5.0, 3.0), (rating.picture, rating.communication, rating.follow));
+            Assert.Equal(4, Constants.LoginUser.quadatorAvgUserRating);
+        }
+    
+        [Fact]
+        public void OwnProfileShowsRatingsAndPreviewAndHidesFromSuggestions()
+        {
+            using var server = new TestServer();
+            User(server, "Ann", "Female", "Male");
+            var bob = User(server, "Bob", "Male", "Female");
+            Phone.SignedIn(server, bob);
+            Phone.Tap("Profilemenu");
+            Phone.WaitFor<UserProfile>();
+            Assert.StartsWith("Bob", Phone.Find<Label>("name").Text);
+            Phone.Tap("My ratings");
+            Phone.WaitFor<Rating>();
+            Phone.Tap("backarrow");
+            Phone.WaitFor<UserProfile>();
+            Phone.Tap("Preview my profile");
+            Phone.WaitFor<MatchUserProfile>();
+            Assert.False(Phone.Find<View>("distancetab").IsVisible);
+            Assert.False(Phone.Find<Button>("block").IsEnabled);
+            Phone.Tap("backarrow");
+            Phone.WaitFor<UserProfile>();
+            Finger.Toggle(Phone.Find<Switch>("profilehide"));
+            Phone.WaitUntil(() => server.State.Users[(int)bob["id"]].hidden, "the profile hidden on the server");
+            Assert.Equal("True", Constants.LoginUser.potentialMatches);
+        }
+
+        [Fact]
+        public void EditingTheProfileSendsTheChangesAndKeepsThePhoto()
+        {
+            using var server = new TestServer();
+            var bob = User(server, "Bob", "Male", "Female");
+            var photo = (string)bob["profileImages"][0]["imagePath"];
+            Phone.SignedIn(server, bob);
+            Phone.Tap("Profilemenu");
+            Phone.WaitFor<UserProfile>();
+            Phone.Tap("menu");
+            Phone.WaitFor<ProfileSetup1>();
+            var carousel = Phone.Run(() => App.mainCarouselPage);
+            Phone.WaitUntil(() => { Finger.Swipe(carousel, 1); return Phone.Screen is AboutUser; }, "the about-me page");
+            Phone.Type("editor", "Now into hiking.");
+            Phone.WaitUntil(() => { Finger.Swipe(carousel, 1); return Phone.Screen is Searchpreferance; }, "the last page");
+            Phone.Tap("GET STARTED");
+            Phone.WaitUntil(() => server.State.Users[(int)bob["id"]].aboutMe == "Now into hiking.", "the edited profile on the server");
+            Phone.WaitFor<Dashboard>();
+            Assert.Equal(new[] { photo }, server.State.Users[(int)bob["id"]].images.Select(i => i.url));
+        }
+
+        [Fact]
+        public void AboutOpensFromTheMatchQueueMenu()
+        {
+            using var server = new TestServer();
+            Phone.SignedIn(server, User(server, "Bob", "Male", "Female"));
+            Phone.Tap("chatmenu");
+            Phone.WaitFor<MatchQueue>();
+            Phone.Tap("menu");
+            Phone.WaitFor<About>();
+        }
+
+        [Fact]
+        public void LogOutUnregistersTheDeviceAndLeavesLoginAlone()
+        {
+            using var server = new TestServer();
+            var bob = User(server, "Bob", "Male", "Female");
+            server.Post("auth/addUserDevice", (string)bob["token"], ("userId", (string)bob["id"]), ("deviceId", "device-1"), ("environment", "android"), ("uuid", "")).Wait();
+            Phone.SignedIn(server, bob);
+            Constants.DeviceToken = "device-1";
+            Phone.Tap("Profilemenu");
+            Phone.WaitFor<UserProfile>();
+            Phone.Tap("Log out");
+            Phone.WaitFor<Login>();
+            Assert.Empty(server.State.Users[(int)bob["id"]].devices);
+            Assert.False(Xamarin.Essentials.Preferences.ContainsKey(Constants.UseridKey));
+            Assert.Single(Phone.Run(() => App.MainNavigationPage.Navigation.NavigationStack.ToList()));
+        }
+
+        [Fact]
+        public void DeletingTheAccountAsksFirstThenRemovesIt()
+        {
+            using var server = new TestServer();
+            var bob = User(server, "Bob", "Male", "Female");
+            Phone.SignedIn(server, bob);
+            Phone.Tap("Profilemenu");
+            Phone.WaitFor<UserProfile>();
+            Phone.Tap("Delete account");
+            Assert.Equal(Constants.deleteaccount, Phone.Alert(accept: false));
+            Assert.Single(server.State.Users);
+            Phone.Tap("Delete account");
+            Assert.Equal(Constants.deleteaccount, Phone.Alert());
+            Assert.Equal(Constants.delete_sucess, Phone.Alert());
+            Phone.WaitFor<Login>();
+            Assert.Empty(server.State.Users);
+        }
+
+        [Fact]
+        public void ResumingTheAppSendsTheGpsPosition()
+        {
+            using var server = new TestServer();
+            var bob = User(server, "Bob", "Male", "Female");
+            Phone.SignedIn(server, bob);
+            Environment.SetEnvironmentVariable("QUADATOR_GPS", "12.5,-3.25");
+            try
+            {
+                Phone.Run(() => Application.Current.SendResume());
+                Phone.WaitUntil(() => server.State.Users[(int)bob["id"]].latitude == 12.5, "the new position on the server");
+                Assert.Equal(-3.25, server.State.Users[(int)bob["id"]].longitude);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QUADATOR_GPS", null);
+            }
+        }
     }
 }

@@ -91,6 +91,13 @@ namespace Quadator.Tests
             return text;
         }
 
+        /// <summary>Waits for an action sheet and picks a button.</summary>
+        public static void Sheet(string button)
+        {
+            WaitUntil(() => PhoneScreen.Dialogs.LastOrDefault() is Xamarin.Forms.Internals.ActionSheetArguments, "an action sheet");
+            Run(() => PhoneScreen.AnswerActionSheet(button));
+        }
+
         /// <summary>Waits until the condition, checked on the main thread, holds.</summary>
         public static void WaitUntil(Func<bool> condition, string what, int seconds = 10)
         {

@@ -72,7 +72,8 @@ namespace Quadator.Tests
             form.Add(file);
             foreach (var (key, value) in new[] { ("userId", id.ToString()), ("gender", gender), ("interestedIn", interestedIn), ("dob", dob),
                 ("heightFeet", "5"), ("heightInch", "9"), ("heightStartFeet", "4"), ("heightStartInch", "0"), ("heightEndFeet", "7"), ("heightEndInch", "11"),
-                ("ageStart", "18"), ("ageEnd", "70"), ("aboutMe", "hi"), ("currentLat", "40.7"), ("currentLong", "-74"), ("mode", mode) })
+                ("ageStart", "18"), ("ageEnd", "70"), ("aboutMe", "hi"), ("ethnicity", "asian"),
+                ("tobacco", "NEVER"), ("alcohol", "Socially"), ("exercise", "NEVER"), ("haveKids", "No"), ("wantKids", "Yes"), ("education", "Graduate"), ("political", "liberal"), ("currentLat", "40.7"), ("currentLong", "-74"), ("mode", mode) })
                 form.Add(new StringContent(value), key);
             return JObject.Parse(await (await http.PostAsync(Url + "signupThree", form)).Content.ReadAsStringAsync());
         }
