@@ -41,7 +41,12 @@ namespace Quadator.Tests
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
                 if (!keepUser)
                     Xamarin.Essentials.Preferences.Clear();
+                // A new process of the app: no state left from an earlier run.
                 Constants.LoginUser = null;
+                Constants.unreadmassage = Constants.isProfileOpen = Constants.isEditProfileOpen = false;
+                Constants.DeviceToken = null;
+                Constants.lastDeviceToken = "";
+                UnReadMessageStats.AllChannels = null;
                 new MainActivity().PerformCreate(null);
             });
         }

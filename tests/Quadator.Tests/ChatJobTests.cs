@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Plugin.PushNotification;
+using Quadator.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Quadator.Tests
+{
+    public class ChatJobTests
+    {
+        static JToken User(TestServer server, string name, string gender, string interestedIn, string mode = "") =>
+            server.SignupActive(name, name.ToLower() + "@x.io", "555000" + (1000 + server.State.Users.Count), gender, interestedIn, mode).Result["data"];
+
+        static void Match(TestServer server, JToken a, JToken b)
+        {
+            foreach (var (from, to) in new[] { (a, b), (b, a) })
+                server.Post("auth/setMyLike", (string)from["token"], ("aId", (string)from["id"]), ("action", "true"), ("bId", (string)to["id"]), ("userId", (string)from["id"])).Wait();
+        }
+
+        /// <summary>What the other user's phone publishes.</summary>
+        static void Send(TestServer server, JToken from, string channel, string text) =>
+            new HttpClient().PostAsync(server.Url + "chat/publish?channel=" + channel, new StringContent(new JObject
+            {
+                ["Native_Message"] = new JObject { ["Message"] = text, ["SentBy"] = from["id"], ["UniqueMessageID"] = Guid.NewGuid().ToString() }
+            }.ToString())).Wait();
+
+        static System.Collections.Generic.List<ChatMessagesCollection> Messages(Chat chat) =>
+            Phone.Run(() => ((MainPageViewModel)chat.BindingContext).Messages.ToList());
+
+        static void Say(string text)
+        {
+            Phone.Type("customchatinput", text);
+            Phone.Tap("sendchatbutton");
+        }
+
+        [Fact]
+        public void FirstMessageStartsTheChatAndTheConversationGoesBothWays()
+        {
+            using var server = new TestServer();
+            var ann = User(server, "Ann", "Female", "Male", "initiate");
+            var bob = User(server, "Bob", "Male", "Female");
+            Match(server, ann, bob);
+            var channel = server.State.Matches.Single().channel;
+
+            Phone.SignedIn(server, ann);
+            Phone.Tap("chatmenu");
+            Phone.WaitFor<MatchQueue>();
+            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "Bob"), "Bob's circle");
+            Phone.Tap("Bob");
+            var chat = Phone.WaitFor<Chat>();
+            Phone.WaitUntil(() => PubnubHelper.currentSubscribedChannels?.Contains(channel) == true, "the subscription");
+            System.Threading.Thread.Sleep(300);
+            Say("   ");
+            Say("Hi Bob");
+            Phone.WaitUntil(() => Messages(chat).Any(m => m.User_Message == "Hi Bob" && !m.IsIncoming), "my message back from the chat service");
+            Assert.Single(server.State.Messages);
+            Assert.Equal(new[] { (int)ann["id"] }, server.State.Matches.Single().initiators);
+            Send(server, bob, channel, "Hi Ann");
+            Phone.WaitUntil(() => Messages(chat).Any(m => m.User_Message == "Hi Ann" && m.IsIncoming), "Bob's answer");
+            Say("How are you?");
+            Phone.WaitUntil(() => Messages(chat).Count == 3, "the third message");
+
+            Phone.Tap("backarrow");
+            Phone.WaitFor<MatchQueue>();
+            Phone.WaitUntil(() => server.State.Matches.Single().lastRead.GetValueOrDefault((int)ann["id"]) == server.State.Messages.Last().timetoken, "the read marker on the server");
+            Phone.Tap("Bob");
+            chat = Phone.WaitFor<Chat>();
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(new[] { "Hi Bob", "Hi Ann", "How are you?" }, Messages(chat).Select(m => m.User_Message));
+            Assert.Equal(3, App._SqlDbConnection.GetchannelMessages(channel).Count);
+
+            // Bob's phone: the conversation is listed, Ann's last message unread.
+            Phone.SignedIn(server, bob);
+            Phone.Tap("chatmenu");
+            Phone.WaitFor<MatchQueue>();
+            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "How are you?" && l.FontFamily.Contains("Bold")), "Ann's last message in bold");
+            Phone.WaitUntil(() => UnReadMessageStats.AllChannels[channel].lastUnreadCount == 3, "the unread count");
+        }
+
+        [Fact]
+        public void PushReceiptMarksTheDashboardAndABlockedUserCannotWrite()
+        {
+            using var server = new TestServer();
+            var ann = User(server, "Ann", "Female", "Male");
+            var bob = User(server, "Bob", "Male", "Female");
+            Match(server, ann, bob);
+            server.Post("auth/initiateChatStatus", (string)bob["token"], ("myId", (string)bob["id"]), ("matchId", (string)ann["id"]), ("userId", (string)bob["id"])).Wait();
+            server.Post("auth/blockAUser", (string)bob["token"], ("blockedById", (string)bob["id"]), ("blockId", (string)ann["id"]), ("blockingReason", "Other"), ("otherReason", "other"), ("userId", (string)bob["id"])).Wait();
+
+            Phone.SignedIn(server, ann);
+            Assert.False(Phone.Find<View>("unreadbadge").IsVisible);
+            ((PushNotificationImplementation)CrossPushNotification.Current).RaiseNotificationReceived(new System.Collections.Generic.Dictionary<string, object>());
+            Phone.WaitUntil(() => Phone.Find<View>("unreadbadge").IsVisible, "the unread mark");
+            Phone.Tap("chatmenu");
+            Phone.WaitFor<MatchQueue>();
+            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "Bob"), "the conversation");
+            Phone.Tap("Bob");
+            Phone.WaitFor<Chat>();
+            Assert.False(Phone.Find<View>("MessageControls").IsEnabled);
+        }
+    }
+}
