@@ -88,9 +88,13 @@ namespace Plugin.PushNotification
         public static string DefaultNotificationChannelId { get; set; }
         public static string DefaultNotificationChannelName { get; set; }
 
-        /// <summary>context is the Android application.</summary>
+        /// <summary>context is the Android application. With autoRegistration the device gets a
+        /// token shortly after, as from a push service, and OnTokenRefresh reports it.</summary>
         public static void Initialize(object context, bool resetToken, bool createDefaultChannel = true, bool autoRegistration = true)
         {
+            if (autoRegistration)
+                System.Threading.Tasks.Task.Delay(100).ContinueWith(_ =>
+                    ((PushNotificationImplementation)CrossPushNotification.Current).RaiseTokenRefresh("device-" + Guid.NewGuid().ToString("N")));
         }
     }
 }

@@ -15,12 +15,19 @@ namespace Quadator.Tests
     /// <summary>The platform stand-in the app runs on, and waiting for what the app does.</summary>
     static class Phone
     {
-        static Phone()
+        static TestServer lastServer;
+
+        /// <summary>The app's files (preferences, chat database) go to a new folder, as on a new phone.</summary>
+        static void NewHome()
         {
-            // The app's files (preferences, chat database, log) go to a folder of this test run.
             var home = Path.Combine(Path.GetTempPath(), "quadator-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
+        }
+
+        static Phone()
+        {
+            NewHome();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Forms.Init(null, null);
             DependencyService.Register<ISQLite, SQLite_Android>();
@@ -30,10 +37,19 @@ namespace Quadator.Tests
 
         public static void Run(Action action) => Run(() => { action(); return true; });
 
+        /// <summary>Points the app at the server; a new server's world starts on a new phone.</summary>
+        static void Use(TestServer server)
+        {
+            Constants.Base_URL = Constants.ChatOrigin = server.Url;
+            if (server != lastServer)
+                NewHome();
+            lastServer = server;
+        }
+
         /// <summary>Starts the app as the phone does, against the server, with no saved user unless keepUser.</summary>
         public static void Launch(TestServer server, bool keepUser = false)
         {
-            Constants.Base_URL = Constants.ChatOrigin = server.Url;
+            Use(server);
             MainThread.UnhandledExceptions.Clear();
             Run(() =>
             {
@@ -47,13 +63,15 @@ namespace Quadator.Tests
                 Constants.DeviceToken = null;
                 Constants.lastDeviceToken = "";
                 UnReadMessageStats.AllChannels = null;
+                PubnubHelper.pubnub?.UnsubscribeAll<string>();
                 new MainActivity().PerformCreate(null);
             });
         }
 
         /// <summary>Saves a signed-in user on the phone, as a past sign-in did.</summary>
-        public static void SaveSession(Newtonsoft.Json.Linq.JToken user) => Run(() =>
+        public static void SaveSession(TestServer server, Newtonsoft.Json.Linq.JToken user) => Run(() =>
         {
+            Use(server);
             Xamarin.Essentials.Preferences.Clear();
             Helperclass.SaveInSharedPref(Constants.UseridKey, (string)user["id"]);
             Helperclass.SaveInSharedPref(Constants.TokenKey, (string)user["token"]);
@@ -62,7 +80,7 @@ namespace Quadator.Tests
         /// <summary>Opens the app signed in as the user, on the Dashboard.</summary>
         public static Dashboard SignedIn(TestServer server, Newtonsoft.Json.Linq.JToken user)
         {
-            SaveSession(user);
+            SaveSession(server, user);
             Launch(server, keepUser: true);
             var dashboard = WaitFor<Dashboard>();
             WaitUntil(() => Constants.LoginUser?.id == (int)user["id"], "the resumed session");

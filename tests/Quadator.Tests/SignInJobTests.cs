@@ -90,13 +90,13 @@ namespace Quadator.Tests
             using var server = new TestServer();
             server.SignupActive("Ann", "ann@x.io", "5550000001", "Female", "Male", dob: "1990-1-1").Wait();
             var bob = server.SignupActive("Bob", "bob@x.io", "5550000002", "Male", "Female").Result["data"];
-            Phone.SaveSession(bob);
+            Phone.SaveSession(server, bob);
             Phone.Launch(server, keepUser: true);
             Phone.WaitFor<Dashboard>();
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text == "Ann, " + Helperclass.CalculateAge(new DateTime(1990, 1, 1)), "the first suggestion");
             Assert.Equal("Bob", Constants.LoginUser.firstName);
 
-            Phone.SaveSession(new Newtonsoft.Json.Linq.JObject { ["id"] = bob["id"], ["token"] = "" });
+            Phone.SaveSession(server, new Newtonsoft.Json.Linq.JObject { ["id"] = bob["id"], ["token"] = "" });
             Phone.Launch(server, keepUser: true);
             Phone.WaitFor<Login>();
             Assert.False(Xamarin.Essentials.Preferences.ContainsKey(Constants.UseridKey));
@@ -219,7 +219,7 @@ namespace Quadator.Tests
         {
             using var server = new TestServer();
             var bob = server.SignupActive("Bob", "bob@x.io", "5550000002", "Male", "Female").Result["data"];
-            Phone.SaveSession(bob);
+            Phone.SaveSession(server, bob);
             server.Post("auth/deleteUser", (string)bob["token"], ("userId", (string)bob["id"])).Wait();
             Phone.Launch(server, keepUser: true);
             Assert.Equal(Constants.Isprofiledelete, Phone.Alert());
