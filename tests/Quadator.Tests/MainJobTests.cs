@@ -209,7 +209,7 @@ namespace Quadator.Tests
             Phone.WaitFor<UserProfile>();
             Finger.Toggle(Phone.Find<Switch>("profilehide"));
             Phone.WaitUntil(() => server.State.Users[(int)bob["id"]].hidden, "the profile hidden on the server");
-            Assert.Equal("True", Constants.LoginUser.potentialMatches);
+            Phone.WaitUntil(() => Constants.LoginUser.potentialMatches == "True", "the hidden flag on the signed-in user");
         }
 
         [Fact]

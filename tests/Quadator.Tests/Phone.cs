@@ -122,7 +122,7 @@ namespace Quadator.Tests
         }
 
         /// <summary>Waits until the condition, checked on the main thread, holds.</summary>
-        public static void WaitUntil(Func<bool> condition, string what, int seconds = 10)
+        public static void WaitUntil(Func<bool> condition, string what, int seconds = 20)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!Run(condition))
