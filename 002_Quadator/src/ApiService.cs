@@ -557,6 +557,48 @@ namespace Quadator
         }
 
         /// <summary>
+        /// Saves the preferences; data is the signed-in user as Helperclass.CreateTokenforAPIPuttingDatasavingIdorder wraps it.
+        /// </summary>
+        public async Task<Userinfo> Updateprofile(string encryptedData, bool isRefereshRequired = true)
+        {
+            Userinfo _Userinfo = new Userinfo();
+            var url = new Uri(string.Format(Constants.Base_URL + "auth/updateProfile", string.Empty));
+            try
+            {
+                var keyValues = new List<KeyValuePair<string, string>>
+                {
+                new KeyValuePair<string, string>("userId", Constants.LoginUser.id.ToString()),
+                new KeyValuePair<string, string>("data", encryptedData)
+            };
+
+                BindToken();
+
+                var rs = await client.PostAsync(url, new FormUrlEncodedContent(keyValues));
+                var settings = new JsonSerializerSettings
+                {
+                    NullValueHandling = NullValueHandling.Ignore,
+                    MissingMemberHandling = MissingMemberHandling.Ignore
+                };
+
+                var resultContent = await rs.Content.ReadAsStringAsync();
+
+                _Userinfo = JsonConvert.DeserializeObject<Userinfo>(resultContent, settings);
+
+                if (CheckForRefereshTokenv1(_Userinfo) && isRefereshRequired)
+                {
+                    _Userinfo = await App.restmanager.Updateprofile(encryptedData, false);
+                }
+            }
+            catch (Exception ex)
+            {
+                _Userinfo.error = ex.Message;
+                Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, "Apiservice-Updateprofile"));
+
+            }
+            return _Userinfo;
+        }
+
+        /// <summary>
         /// Starts or updates the chat status between myId and matchId. Same single-retry rule as
         /// the other authenticated calls.
         /// </summary>

@@ -17,7 +17,7 @@ namespace Quadator
             resultarea.HeightRequest = -1;
             stackresult.IsVisible = false;
         }
-        public List<Userlikes> Blockeduserlist { get; set; }
+        public List<MyLikes> Blockeduserlist { get; set; }
         protected override void OnAppearing()
         {
             base.OnAppearing();
@@ -121,7 +121,7 @@ namespace Quadator
         {
             try
             {
-                var item = args.SelectedItem as Userlikes;
+                var item = args.SelectedItem as MyLikes;
                 ((ListView)sender).SelectedItem = null;
             }
             catch (Exception e)

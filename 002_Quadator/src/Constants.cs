@@ -23,6 +23,9 @@ namespace Quadator
         public const int HeartBeatRetrialCount = 20;
         /// <summary>The plan of the signed-in user when it has a paid one ("7" or "21" days).</summary>
         public static string placetopay = "";
+        /// <summary>Where the signed-in user is kept on the device (Helperclass.storeUserdetail).</summary>
+        public static string AppFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+        public const string _LoginuserfileName = "loginuser.json";
         #endregion
 
         #region Preference keys
@@ -124,6 +127,14 @@ namespace Quadator
         public const string Male_female_Initite_Match_success = "You and {0} like each other! {0} will start the conversation.";
         public const string Male_female_Receive_Match_success = "You and {0} like each other! You make the first move: start the conversation.";
 
+        public const string genderpreference = "Please choose who you want to see.";
+        public const string politicalbelief = "Please choose whether political beliefs matter to you.";
+        public const string DateMe = "Please choose who can see you.";
+        public const string OpenFor = "Please choose who you are open for.";
+        public const string apierrormessage = "Your preferences could not be saved. Please try again.";
+        public const string NOTFOUND = "You have not blocked anyone.";
+        public const string profileimage_emptycheck = "Please add your first photo.";
+        public const string first_profileimage_email_not_found = "Your account has no valid email address. Please add one before you continue.";
         public const string deleteaccount = "Do you really want to delete your account? This cannot be undone.";
         public const string delete_sucess = "Your account has been deleted.";
         #endregion

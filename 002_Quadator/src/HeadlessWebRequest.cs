@@ -84,6 +84,9 @@ namespace Quadator
         public string preferredFraternity { get; set; }
         public int likeCount { get; set; }
         public string potentialMatches { get; set; }
+        public string myDateMeMode { get; set; }
+        public string openToMode { get; set; }
+        public string showPoliticalBeliefs { get; set; }
     
 
         /// <summary>

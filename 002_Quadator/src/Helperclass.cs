@@ -163,6 +163,56 @@ namespace Quadator
             }
         }
 
+        public const string MatchEmailPattern = @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
+
+        /// <summary>
+        /// The permission the photo pages ask for.
+        /// </summary>
+        public static string CurrentdevicePermission = "Storage";
+
+        /// <summary>
+        /// The shared dimming overlay shown under the photo pages' popups.
+        /// </summary>
+        public static View ImageDeletePopUp { get; } = new BoxView { Color = Color.FromRgba(0, 0, 0, 0.5), IsVisible = false };
+
+        /// <summary>
+        /// The photos may only be used once the signed-in user has a valid e-mail address.
+        /// </summary>
+        public static bool CheckProfileImage1()
+        {
+            return Constants.LoginUser != null && Regex.IsMatch(Constants.LoginUser.email ?? "", MatchEmailPattern);
+        }
+
+        /// <summary>
+        /// The preference update's payload: the user id and the user as JSON, in base64.
+        /// </summary>
+        public static Task<string> CreateTokenforAPIPuttingDatasavingIdorder(int userid, string data)
+        {
+            return Task.FromResult(userid + "." + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(data)));
+        }
+
+        /// <summary>
+        /// Keeps the signed-in user on the device; getUserdetail reads it back.
+        /// </summary>
+        public static void storeUserdetail()
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Constants.AppFolder, Constants._LoginuserfileName), Newtonsoft.Json.JsonConvert.SerializeObject(Constants.LoginUser));
+        }
+
+        /// <summary>
+        /// The user kept by storeUserdetail, as the signed-in user; null when none is kept.
+        /// </summary>
+        public static User getUserdetail()
+        {
+            string file = System.IO.Path.Combine(Constants.AppFolder, Constants._LoginuserfileName);
+            if (!System.IO.File.Exists(file))
+            {
+                return null;
+            }
+            Constants.LoginUser = Newtonsoft.Json.JsonConvert.DeserializeObject<User>(System.IO.File.ReadAllText(file));
+            return Constants.LoginUser;
+        }
+
         public static async Task CheckPermissions(Permission permission)
         {
             await CrossPermissions.Current.RequestPermissionsAsync(permission);
@@ -172,7 +222,7 @@ namespace Quadator
         #region Values
         public static bool IsValidemail(string email)
         {
-            return Regex.IsMatch(email ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+            return Regex.IsMatch(email ?? "", MatchEmailPattern);
         }
 
         /// <summary>

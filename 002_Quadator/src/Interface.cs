@@ -48,6 +48,7 @@ namespace Quadator
         Task<NotificationCount> GetNotificationCount(int _userid, bool isRefereshRequired = true);
         Task<NotificationCount> ResetNotificationCount(int _userid, bool isRefereshRequired = true);
         Task<Userlikes> AcceptMatch(string userid, string matchId, bool isRefereshRequired = true);
+        Task<Userinfo> Updateprofile(string encryptedData, bool isRefereshRequired = true);
     }
 
     /// <summary>

@@ -229,6 +229,7 @@ namespace Quadator
         public List<MyLikes> myPendingMatch { get; set; }
         public List<MyLikes> myCompletedMatch { get; set; }
         public PassCounts passCounts { get; set; }
+        public List<MyLikes> blockedProfileList { get; set; }
     }
 
     /// <summary>

@@ -10,5 +10,6 @@ namespace Quadator
         public string imagePath { get; set; }
         public string isProfileImage { get; set; }
         public MediaFile file { get; set; }
+        public int sortOrder { get; set; }
     }
 }

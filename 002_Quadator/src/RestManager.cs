@@ -156,6 +156,11 @@ namespace Quadator
             return restService.AcceptMatch(userid, matchId, isRefereshRequired);
         }
 
+        public Task<Userinfo> Updateprofile(string encryptedData, bool isRefereshRequired = true)
+        {
+            return restService.Updateprofile(encryptedData, isRefereshRequired);
+        }
+
         public Task<Updatelocation> Updatelocation(int currentid,double Latitude, double Longitude, bool isRefereshRequired = true)
         {
             return restService.Updatelocation(currentid, Latitude,Longitude, isRefereshRequired);

@@ -121,6 +121,11 @@ namespace Xamarin.Forms.Platform.Android
                 ((IButtonController)button).SendClicked();
                 return;
             }
+            if (element is Cell cell && cell.Parent is ListView list)
+            {
+                list.NotifyRowTapped(((ITemplatedItemsView<Cell>)list).TemplatedItems.IndexOf(cell), cell);
+                return;
+            }
             for (var view = element as View; view != null; view = view.Parent as View)
             {
                 var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();

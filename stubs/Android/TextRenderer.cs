@@ -86,6 +86,8 @@ namespace Xamarin.Forms.Platform.Android
 
         static string Describe(Element element)
         {
+            if (element is TextCell row)
+                return $"- Row {Quote(row.Text)} (tap)";
             if (!(element is View view))
                 return null;
             string name = element.StyleId;
@@ -156,7 +158,7 @@ namespace Xamarin.Forms.Platform.Android
                 case "ok": MainThread.Invoke(() => PhoneScreen.AnswerAlert(true)); break;
                 case "cancel": MainThread.Invoke(() => PhoneScreen.AnswerAlert(false)); break;
                 case "choose": MainThread.Invoke(() => PhoneScreen.AnswerActionSheet(all)); break;
-                case "photo": ((MediaImplementation)CrossMedia.Current).NextPhotoPath = Path.GetFullPath(all); break;
+                case "photo": ((MediaImplementation)CrossMedia.Current).NextPhotoPath = Xamarin.Essentials.MediaPicker.NextPhotoPath = Path.GetFullPath(all); break;
                 case "push":
                     var push = (PushNotificationImplementation)CrossPushNotification.Current;
                     var data = new Dictionary<string, object>();

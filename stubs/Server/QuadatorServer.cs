@@ -254,6 +254,20 @@ namespace Quadator.Server
                 return Ok(new { result = me.hidden ? "HIDDEN" : "VISIBLE" });
             });
 
+            // The preferences: data is "<userId>.<base64 of the user as JSON>".
+            AuthPost(app, "/auth/updateProfile", state, (me, f, request) =>
+            {
+                var data = f["data"].ToString();
+                var user = JsonNode.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(data.Substring(data.IndexOf('.') + 1))));
+                string S(string name) => (string)user[name] ?? "";
+                me.gender = S("gender");
+                me.interestedIn = S("interestedIn");
+                me.myDateMeMode = S("myDateMeMode").ToLowerInvariant();
+                me.openToMode = S("openToMode").ToLowerInvariant();
+                me.showPoliticalBeliefs = S("showPoliticalBeliefs").ToLowerInvariant();
+                return Results.Json(new { error = (string)null, message = Success, success = 1 }, json);
+            });
+
             AuthPost(app, "/auth/getCount", state, (me, f, request) => Ok(new { totalUnreadCount = me.notificationCount }));
 
             AuthPost(app, "/auth/saveCount", state, (me, f, request) =>
@@ -355,7 +369,20 @@ namespace Quadator.Server
                 var completed = state.Matches
                     .Where(m => (m.a == me.id || m.b == me.id) && !state.Blocks.Contains((me.id, m.Other(me.id))) && !state.Expired(m))
                     .Select(m => LikesJson(state, state.Users[m.Other(me.id)], me, m)).ToList();
-                return Ok(new { myPendingMatch = pending, myCompletedMatch = completed });
+                var blocked = state.Blocks.Where(b => b.by == me.id && state.Users.ContainsKey(b.blocked)).Select(b => ProfileJson(state, state.Users[b.blocked], me)).ToList();
+                return Ok(new { myPendingMatch = pending, myCompletedMatch = completed, blockedProfileList = blocked });
+            });
+
+            // Accepting a pending like: I like back, which makes the match; the reply carries my passes left.
+            AuthPost(app, "/auth/acceptMatch", state, (me, f, request) =>
+            {
+                if (!state.Users.TryGetValue(ServerState.ParseInt(f["matchId"]), out var other) || !state.Likes.Any(l => l.a == other.id && l.b == me.id && l.action == "true"))
+                    return Fail("MATCH_NOT_FOUND");
+                var (result, mode) = state.Like(me, other, "true");
+                if (result != "MATCH_CREATED")
+                    return Fail(result);
+                var passes = state.PassCounts.GetValueOrDefault(me.id);
+                return Ok(new { myPendingMatch = new object[0], myCompletedMatch = new[] { LikesJson(state, other, me, state.FindMatch(me.id, other.id)) }, passCounts = new { passes.matches, passes.messages, passes.bonusDates } });
             });
 
             AuthPost(app, "/auth/initiateChatStatus", state, (me, f, request) =>
@@ -471,7 +498,7 @@ namespace Quadator.Server
                 ["currentLocation"] = u.currentLocation,
                 ["mode"] = u.mode,
                 ["preferredFraternity"] = u.preferredFraternity,
-                ["profileImages"] = u.images.Select(i => new { imagePath = i.url, isProfileImage = i.isProfile ? "true" : "false" }).ToList(),
+                ["profileImages"] = u.images.Select((i, n) => new { imagePath = i.url, isProfileImage = i.isProfile ? "true" : "false", sortOrder = n + 1 }).ToList(),
                 ["profileRating"] = r.picture,
                 ["communicationRating"] = r.communication,
                 ["followRating"] = r.follow,
@@ -499,6 +526,9 @@ namespace Quadator.Server
             d["Latitude"] = d["currentLat"] = u.latitude;
             d["Longitude"] = d["currentLong"] = u.longitude;
             d["uuid"] = "user-" + u.id;
+            d["myDateMeMode"] = u.myDateMeMode;
+            d["openToMode"] = u.openToMode;
+            d["showPoliticalBeliefs"] = u.showPoliticalBeliefs;
             d["quadatorPictureAccuracy"] = all.picture;
             d["quadatorCommunicationQuality"] = all.communication;
             d["quadatorFollowThrough"] = all.follow;
@@ -527,6 +557,8 @@ namespace Quadator.Server
         {
             var d = ProfileJson(state, u, me);
             d["phone"] = u.phone;
+            d["userId"] = u.id;
+            d["matchId"] = u.id.ToString();
             d["likedDirection"] = m == null ? "Uliked" : "";
             d["amIBlocked"] = state.Blocks.Contains((u.id, me.id)) ? "true" : "false";
             d["channel"] = m?.channel ?? "";

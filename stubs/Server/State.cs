@@ -18,6 +18,8 @@ namespace Quadator.Server
         public int heightFeet, heightInch, heightStartFeet, heightStartInch, heightEndFeet, heightEndInch, ageStart, ageEnd;
         public double latitude, longitude;
         public bool hidden;
+        /// <summary>Preferences: who may see me ("receive": only who likes me), whom I am open for, whether politics matter.</summary>
+        public string myDateMeMode = "", openToMode = "", showPoliticalBeliefs = "false";
         public int notificationCount;
         public DateTime createdOn = DateTime.UtcNow;
         public List<(string url, bool isProfile)> images = new List<(string, bool)>();
@@ -92,6 +94,9 @@ namespace Quadator.Server
         public readonly List<ChatMessage> Messages = new List<ChatMessage>();
         /// <summary>Every SMS and push notification the server would have sent, in order.</summary>
         public readonly List<string> Outbox = new List<string>();
+        /// <summary>Passes left per user (matches, messages, bonus dates): none, as for an unpaid
+        /// user, unless a test sets them.</summary>
+        public readonly Dictionary<int, (int matches, int messages, int bonusDates)> PassCounts = new Dictionary<int, (int, int, int)>();
 
         int nextUserId = 1;
         long lastTimetoken;
@@ -182,6 +187,9 @@ namespace Quadator.Server
                 .Where(u => maxHeight == 0 || (u.heightFeet * 12 + u.heightInch >= minHeight && u.heightFeet * 12 + u.heightInch <= maxHeight))
                 .Where(u => !Likes.Any(l => l.a == me.id && l.b == u.id))
                 .Where(u => FindMatch(me.id, u.id) == null && !Blocked(me.id, u.id))
+                .Where(u => u.openToMode == "" || Wants(u.openToMode, me.gender))
+                .Where(u => u.myDateMeMode != "receive" || Likes.Any(l => l.a == me.id && l.b == u.id && l.action == "true"))
+                .Where(u => me.showPoliticalBeliefs != "true" || u.politicalViewpoint == me.politicalViewpoint)
                 .OrderBy(u => Miles(me, u))
                 .ToList();
         }

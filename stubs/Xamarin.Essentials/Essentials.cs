@@ -1,6 +1,6 @@
 // Stand-in for the platform part of Xamarin.Essentials (its netstandard build throws for every
 // member the app calls). Preferences are kept in a JSON file in the user's data folder; the other
-// members are plain: online, permissions granted, the photo picker cancelled.
+// members are plain: online, permissions granted, the photo picker returns the file named for it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,10 +116,15 @@ namespace Xamarin.Essentials
 
     public static class MediaPicker
     {
-        /// <summary>No picker UI exists here, so picking is cancelled (null), as when the user backs out.</summary>
+        /// <summary>The file the user (through the host) or a test named for the next pick.</summary>
+        public static string NextPhotoPath { get; set; }
+
+        /// <summary>Returns the named file once; with none named the pick is cancelled (null).</summary>
         public static Task<FileResult> PickPhotoAsync()
         {
-            return Task.FromResult<FileResult>(null);
+            var path = NextPhotoPath;
+            NextPhotoPath = null;
+            return Task.FromResult(path == null ? null : new FileResult(path));
         }
     }
 }

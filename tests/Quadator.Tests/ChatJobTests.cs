@@ -13,13 +13,11 @@ namespace Quadator.Tests
 {
     public class ChatJobTests
     {
-        static JToken User(TestServer server, string name, string gender, string interestedIn, string mode = "") =>
-            server.SignupActive(name, name.ToLower() + "@x.io", "555000" + (1000 + server.State.Users.Count), gender, interestedIn, mode).Result["data"];
 
         static void Match(TestServer server, JToken a, JToken b)
         {
-            foreach (var (from, to) in new[] { (a, b), (b, a) })
-                server.Post("auth/setMyLike", (string)from["token"], ("aId", (string)from["id"]), ("action", "true"), ("bId", (string)to["id"]), ("userId", (string)from["id"])).Wait();
+            server.Like(a, b);
+            server.Like(b, a);
         }
 
         /// <summary>What the other user's phone publishes.</summary>
@@ -42,15 +40,13 @@ namespace Quadator.Tests
         public void FirstMessageStartsTheChatAndTheConversationGoesBothWays()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male", "initiate");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male", "initiate");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Match(server, ann, bob);
             var channel = server.State.Matches.Single().channel;
 
             Phone.SignedIn(server, ann);
-            Phone.Tap("chatmenu");
-            Phone.WaitFor<MatchQueue>();
-            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "Bob"), "Bob's circle");
+            Phone.OpenMatchQueue("Bob");
             Phone.Tap("Bob");
             var chat = Phone.WaitFor<Chat>();
             Phone.WaitUntil(() => PubnubHelper.currentSubscribedChannels?.Contains(channel) == true, "the subscription");
@@ -86,8 +82,8 @@ namespace Quadator.Tests
         public void PushReceiptMarksTheDashboardAndABlockedUserCannotWrite()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Match(server, ann, bob);
             server.Post("auth/initiateChatStatus", (string)bob["token"], ("myId", (string)bob["id"]), ("matchId", (string)ann["id"]), ("userId", (string)bob["id"])).Wait();
             server.Post("auth/blockAUser", (string)bob["token"], ("blockedById", (string)bob["id"]), ("blockId", (string)ann["id"]), ("blockingReason", "Other"), ("otherReason", "other"), ("userId", (string)bob["id"])).Wait();
@@ -96,9 +92,7 @@ namespace Quadator.Tests
             Assert.False(Phone.Find<View>("unreadbadge").IsVisible);
             ((PushNotificationImplementation)CrossPushNotification.Current).RaiseNotificationReceived(new System.Collections.Generic.Dictionary<string, object>());
             Phone.WaitUntil(() => Phone.Find<View>("unreadbadge").IsVisible, "the unread mark");
-            Phone.Tap("chatmenu");
-            Phone.WaitFor<MatchQueue>();
-            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "Bob"), "the conversation");
+            Phone.OpenMatchQueue("Bob");
             Phone.Tap("Bob");
             Phone.WaitFor<Chat>();
             Assert.False(Phone.Find<View>("MessageControls").IsEnabled);

@@ -10,18 +10,13 @@ namespace Quadator.Tests
 {
     public class MainJobTests
     {
-        static JToken User(TestServer server, string name, string gender, string interestedIn, string mode = "", string dob = "1995-5-20") =>
-            server.SignupActive(name, name.ToLower() + "@x.io", "555000" + (1000 + server.State.Users.Count), gender, interestedIn, mode, dob).Result["data"];
-
-        static JObject Like(TestServer server, JToken from, JToken to, string action = "true") =>
-            server.Post("auth/setMyLike", (string)from["token"], ("aId", (string)from["id"]), ("action", action), ("bId", (string)to["id"]), ("userId", (string)from["id"])).Result;
 
         [Fact]
         public void DashboardShowsSuggestionsPassesAndFindsNoMore()
         {
             using var server = new TestServer();
-            User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text.StartsWith("Ann, "), "Ann's card");
             Assert.Equal("rowmarker", Phone.Find<Image>("first").Source.ToString().Replace("File: ", ""));
@@ -36,10 +31,10 @@ namespace Quadator.Tests
         public void LikingBackMakesAMatchWhosePopupLeadsToTheMatchQueue()
         {
             using var server = new TestServer("--DailyLikeLimit=1");
-            var ann = User(server, "Ann", "Female", "Male", "receive");
-            var bob = User(server, "Bob", "Male", "Female");
-            User(server, "Cy", "Female", "Male");
-            Like(server, ann, bob);
+            var ann = server.ActiveUser("Ann", "Female", "Male", "receive");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
+            server.ActiveUser("Cy", "Female", "Male");
+            server.Like(ann, bob);
             Phone.SignedIn(server, bob);
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text.StartsWith("Ann, "), "Ann's card");
             Phone.Tap("Like");
@@ -62,15 +57,15 @@ namespace Quadator.Tests
         public void MatchQueueListsConversationsPendingMatchesAndLikesToAnswer()
         {
             using var server = new TestServer();
-            var bob = User(server, "Bob", "Male", "Female");
-            var ann = User(server, "Ann", "Female", "Male", "receive");
-            var cy = User(server, "Cy", "Female", "Male", "initiate");
-            var dee = User(server, "Dee", "Female", "Male");
-            var eve = User(server, "Eve", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male", "receive");
+            var cy = server.ActiveUser("Cy", "Female", "Male", "initiate");
+            var dee = server.ActiveUser("Dee", "Female", "Male");
+            var eve = server.ActiveUser("Eve", "Female", "Male");
             foreach (var woman in new[] { ann, cy, dee, eve })
-                Like(server, woman, bob);
-            Like(server, bob, ann);
-            Like(server, bob, cy);
+                server.Like(woman, bob);
+            server.Like(bob, ann);
+            server.Like(bob, cy);
             server.Post("auth/initiateChatStatus", (string)bob["token"], ("myId", (string)bob["id"]), ("matchId", (string)ann["id"]), ("userId", (string)bob["id"])).Wait();
             Phone.SignedIn(server, bob);
             Phone.Tap("chatmenu");
@@ -96,8 +91,8 @@ namespace Quadator.Tests
         public void PhotosOpenFullScreenAndAPlaceholderSlotSaysSo()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text.StartsWith("Ann, "), "Ann's card");
             Phone.Tap("profileimage2");
@@ -113,8 +108,8 @@ namespace Quadator.Tests
         public void BlockingFromTheDashboardReportsTheUserWithTheReason()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Phone.WaitUntil(() => Phone.Find<Label>("Username").Text.StartsWith("Ann, "), "Ann's card");
             Phone.Tap("Block");
@@ -127,17 +122,15 @@ namespace Quadator.Tests
         static Chat OpenConversation(TestServer server, JToken me, string with)
         {
             Phone.SignedIn(server, me);
-            Phone.Tap("chatmenu");
-            Phone.WaitFor<MatchQueue>();
-            Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == with), "the conversation");
+            Phone.OpenMatchQueue(with);
             Phone.Tap(with);
             return Phone.WaitFor<Chat>();
         }
 
         static void Match(TestServer server, JToken a, JToken b, bool chatStarted)
         {
-            Like(server, a, b);
-            Like(server, b, a);
+            server.Like(a, b);
+            server.Like(b, a);
             if (chatStarted)
                 foreach (var (me, other) in new[] { (a, b), (b, a) })
                     server.Post("auth/initiateChatStatus", (string)me["token"], ("myId", (string)me["id"]), ("matchId", (string)other["id"]), ("userId", (string)me["id"])).Wait();
@@ -147,8 +140,8 @@ namespace Quadator.Tests
         public void FromAChatTheMatchsProfileOpensAndUnmatchEndsTheConversation()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Match(server, ann, bob, chatStarted: true);
             OpenConversation(server, bob, "Ann");
             Phone.Tap("first");
@@ -167,8 +160,8 @@ namespace Quadator.Tests
         public void RatingADateAsksForTheStarsAndSendsThem()
         {
             using var server = new TestServer();
-            var ann = User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Match(server, ann, bob, chatStarted: true);
             OpenConversation(server, ann, "Bob");
             Phone.Tap("menu");
@@ -191,8 +184,8 @@ namespace Quadator.Tests
         public void OwnProfileShowsRatingsAndPreviewAndHidesFromSuggestions()
         {
             using var server = new TestServer();
-            User(server, "Ann", "Female", "Male");
-            var bob = User(server, "Bob", "Male", "Female");
+            server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Phone.Tap("Profilemenu");
             Phone.WaitFor<UserProfile>();
@@ -216,7 +209,7 @@ namespace Quadator.Tests
         public void EditingTheProfileSendsTheChangesAndKeepsThePhoto()
         {
             using var server = new TestServer();
-            var bob = User(server, "Bob", "Male", "Female");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             var photo = (string)bob["profileImages"][0]["imagePath"];
             Phone.SignedIn(server, bob);
             Phone.Tap("Profilemenu");
@@ -237,7 +230,7 @@ namespace Quadator.Tests
         public void AboutOpensFromTheMatchQueueMenu()
         {
             using var server = new TestServer();
-            Phone.SignedIn(server, User(server, "Bob", "Male", "Female"));
+            Phone.SignedIn(server, server.ActiveUser("Bob", "Male", "Female"));
             Phone.Tap("chatmenu");
             Phone.WaitFor<MatchQueue>();
             Phone.Tap("menu");
@@ -248,7 +241,7 @@ namespace Quadator.Tests
         public void LogOutUnregistersTheDeviceAndLeavesLoginAlone()
         {
             using var server = new TestServer();
-            var bob = User(server, "Bob", "Male", "Female");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             server.Post("auth/addUserDevice", (string)bob["token"], ("userId", (string)bob["id"]), ("deviceId", "device-1"), ("environment", "android"), ("uuid", "")).Wait();
             Phone.SignedIn(server, bob);
             Constants.DeviceToken = "device-1";
@@ -265,7 +258,7 @@ namespace Quadator.Tests
         public void DeletingTheAccountAsksFirstThenRemovesIt()
         {
             using var server = new TestServer();
-            var bob = User(server, "Bob", "Male", "Female");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Phone.Tap("Profilemenu");
             Phone.WaitFor<UserProfile>();
@@ -283,7 +276,7 @@ namespace Quadator.Tests
         public void ResumingTheAppSendsTheGpsPosition()
         {
             using var server = new TestServer();
-            var bob = User(server, "Bob", "Male", "Female");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
             Phone.SignedIn(server, bob);
             Environment.SetEnvironmentVariable("QUADATOR_GPS", "12.5,-3.25");
             try

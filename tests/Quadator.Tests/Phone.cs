@@ -46,8 +46,8 @@ namespace Quadator.Tests
             lastServer = server;
         }
 
-        /// <summary>Starts the app as the phone does, against the server, with no saved user unless keepUser.</summary>
-        public static void Launch(TestServer server, bool keepUser = false)
+        /// <summary>A new process of the app on this phone: no screen, popups or state left from an earlier run.</summary>
+        public static void NewProcess(TestServer server, bool keepUser = false)
         {
             Use(server);
             MainThread.UnhandledExceptions.Clear();
@@ -57,15 +57,21 @@ namespace Quadator.Tests
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
                 if (!keepUser)
                     Xamarin.Essentials.Preferences.Clear();
-                // A new process of the app: no state left from an earlier run.
                 Constants.LoginUser = null;
                 Constants.unreadmassage = Constants.isProfileOpen = Constants.isEditProfileOpen = false;
                 Constants.DeviceToken = null;
                 Constants.lastDeviceToken = "";
                 UnReadMessageStats.AllChannels = null;
                 PubnubHelper.pubnub?.UnsubscribeAll<string>();
-                new MainActivity().PerformCreate(null);
             });
+            WaitUntil(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0, "the popups closed");
+        }
+
+        /// <summary>Starts the app as the phone does, against the server, with no saved user unless keepUser.</summary>
+        public static void Launch(TestServer server, bool keepUser = false)
+        {
+            NewProcess(server, keepUser);
+            Run(() => new MainActivity().PerformCreate(null));
         }
 
         /// <summary>Saves a signed-in user on the phone, as a past sign-in did.</summary>
@@ -85,6 +91,14 @@ namespace Quadator.Tests
             var dashboard = WaitFor<Dashboard>();
             WaitUntil(() => Constants.LoginUser?.id == (int)user["id"], "the resumed session");
             return dashboard;
+        }
+
+        /// <summary>From the Dashboard to the match queue, once it shows the text.</summary>
+        public static void OpenMatchQueue(string showing)
+        {
+            Tap("chatmenu");
+            WaitFor<MatchQueue>();
+            WaitUntil(() => Views.All(Screen).OfType<Label>().Any(l => l.Text == showing), showing);
         }
 
         public static Page Screen => Run(() => FormsAppCompatActivity.CurrentPage);

@@ -13,8 +13,7 @@ namespace Quadator.Tests
         public void ThePhoneStartsTheAndroidHeadAndTheAppShowsLogin()
         {
             using var server = new TestServer();
-            Phone.Run(() => Xamarin.Essentials.Preferences.Clear());
-            Constants.Base_URL = Constants.ChatOrigin = server.Url;
+            Phone.NewProcess(server);
             Quadator.Host.Phone.Boot();
             Phone.WaitFor<Login>();
             Phone.WaitUntil(() => Helperclass.GetFromSharedPref(Constants.MyDeviceIdKey).StartsWith("device-"), "the push token saved");

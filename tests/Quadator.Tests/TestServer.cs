@@ -78,6 +78,18 @@ namespace Quadator.Tests
             return JObject.Parse(await (await http.PostAsync(Url + "signupThree", form)).Content.ReadAsStringAsync());
         }
 
+        /// <summary>An active user with a new e-mail and phone number; the signed-in user's JSON.</summary>
+        public JToken ActiveUser(string name, string gender, string interestedIn, string mode = "", string dob = "1995-5-20")
+        {
+            int count;
+            lock (State.Sync)
+                count = State.Users.Count;
+            return SignupActive(name, name.ToLower() + "@x.io", "555000" + (1000 + count), gender, interestedIn, mode, dob).Result["data"];
+        }
+
+        public JObject Like(JToken from, JToken to, string action = "true") =>
+            Post("auth/setMyLike", (string)from["token"], ("aId", (string)from["id"]), ("action", action), ("bId", (string)to["id"]), ("userId", (string)from["id"])).Result;
+
         public async Task<byte[]> Download(string url) => await http.GetByteArrayAsync(url);
     }
 }
