@@ -24,7 +24,7 @@ namespace Quadator
         /// <summary>The plan of the signed-in user when it has a paid one ("7" or "21" days).</summary>
         public static string placetopay = "";
         /// <summary>Where the signed-in user is kept on the device (Helperclass.storeUserdetail).</summary>
-        public static string AppFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+        public static string AppFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
         public const string _LoginuserfileName = "loginuser.json";
         #endregion
 
