@@ -119,6 +119,17 @@ namespace Quadator.Tests
             }
             SignIn("bob@x", "secret1");
             Assert.Equal(Constants.email_validcheck, Phone.Alert());
+            var connectivity = (Plugin.Connectivity.ConnectivityImplementation)Plugin.Connectivity.CrossConnectivity.Current;
+            connectivity.IsConnected = false;
+            try
+            {
+                SignIn("bob@x.io", "secret1");
+                Assert.Equal(Constants.internet_connectivity_check, Phone.Alert());
+            }
+            finally
+            {
+                connectivity.IsConnected = true;
+            }
             SignIn("nobody@x.io", "secret1");
             Assert.Equal(Constants.Login_user_validcheck, Phone.Alert());
             SignIn("bob@x.io", "wrong");
