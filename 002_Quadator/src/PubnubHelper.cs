@@ -62,12 +62,7 @@ namespace Quadator
                 {
                     try
                     {
-                        // The published payload carries the message as Native_Message; its real
-                        // time token and channel come from PubNub.
-                        var payload = JsonConvert.DeserializeObject<PubnubCustomMobilePayload>(result.Message.ToString());
-                        var message = payload.Native_Message;
-                        message.TimeToken = result.Timetoken;
-                        message.Channel = result.Channel;
+                        var message = Unwrap(result.Message, result.Timetoken, result.Channel);
                         Device.BeginInvokeOnMainThread(() => Deliver(message));
                     }
                     catch (Exception ex)
@@ -237,13 +232,19 @@ namespace Quadator
 
         private static List<PublishExtendedMessage> ToMessages(PNHistoryResult result, string channel)
         {
-            return result.Messages.Select(item =>
-            {
-                var message = JsonConvert.DeserializeObject<PubnubCustomMobilePayload>(item.Entry.ToString()).Native_Message;
-                message.TimeToken = item.Timetoken;
-                message.Channel = channel;
-                return message;
-            }).ToList();
+            return result.Messages.Select(item => Unwrap(item.Entry, item.Timetoken, channel)).ToList();
+        }
+
+        /// <summary>
+        /// The published payload carries the message as Native_Message; its real time token and
+        /// channel come from PubNub.
+        /// </summary>
+        private static PublishExtendedMessage Unwrap(object payload, long timetoken, string channel)
+        {
+            var message = JsonConvert.DeserializeObject<PubnubCustomMobilePayload>(payload.ToString()).Native_Message;
+            message.TimeToken = timetoken;
+            message.Channel = channel;
+            return message;
         }
     }
 }

@@ -20,13 +20,6 @@ namespace Quadator.Tests
             server.Like(b, a);
         }
 
-        /// <summary>What the other user's phone publishes.</summary>
-        static void Send(TestServer server, JToken from, string channel, string text) =>
-            new HttpClient().PostAsync(server.Url + "chat/publish?channel=" + channel, new StringContent(new JObject
-            {
-                ["Native_Message"] = new JObject { ["Message"] = text, ["SentBy"] = from["id"], ["UniqueMessageID"] = Guid.NewGuid().ToString() }
-            }.ToString())).Wait();
-
         static System.Collections.Generic.List<ChatMessagesCollection> Messages(Chat chat) =>
             Phone.Run(() => ((MainPageViewModel)chat.BindingContext).Messages.ToList());
 
@@ -56,7 +49,7 @@ namespace Quadator.Tests
             Phone.WaitUntil(() => Messages(chat).Any(m => m.User_Message == "Hi Bob" && !m.IsIncoming), "my message back from the chat service");
             Assert.Single(server.State.Messages);
             Assert.Equal(new[] { (int)ann["id"] }, server.State.Matches.Single().initiators);
-            Send(server, bob, channel, "Hi Ann");
+            server.Publish(channel, (int)bob["id"], "Hi Ann");
             Phone.WaitUntil(() => Messages(chat).Any(m => m.User_Message == "Hi Ann" && m.IsIncoming), "Bob's answer");
             Say("How are you?");
             Phone.WaitUntil(() => Messages(chat).Count == 3, "the third message");

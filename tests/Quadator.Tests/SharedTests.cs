@@ -118,19 +118,16 @@ namespace Quadator.Tests
                 return page;
             });
             var messages = ((MainPageViewModel)Phone.Run(() => chat.BindingContext)).Messages;
-            var http = new HttpClient();
-            void Publish(string text, string id) => http.PostAsync(server.Url + "chat/publish?channel=" + channel,
-                new StringContent("{\"Native_Message\":{\"Message\":\"" + text + "\",\"SentBy\":2,\"UniqueMessageID\":\"" + id + "\"}}")).Wait();
             Phone.WaitUntil(() => PubnubHelper.currentSubscribedChannels.Contains(channel), "subscription");
             Thread.Sleep(300);
 
-            Publish("hello", "m1");
+            server.Publish(channel, 2, "hello", "m1");
             Phone.WaitUntil(() => messages.Any(m => m.User_Message == "hello" && m.IsIncoming), "the message in the open chat");
             Assert.NotEqual(0, App._SqlDbConnection.GetMessages("m1").TimeToken);
 
             Phone.Run(() => PubnubHelper.currentcontext = "");
-            Publish("while covered", "m2");
-            Publish("hello", "m1");
+            server.Publish(channel, 2, "while covered", "m2");
+            server.Publish(channel, 2, "hello", "m1");
             Thread.Sleep(500);
             Assert.DoesNotContain(Phone.Run(() => messages.ToList()), m => m.User_Message == "while covered");
             Phone.Run(() =>

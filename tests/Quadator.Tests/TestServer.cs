@@ -90,6 +90,13 @@ namespace Quadator.Tests
         public JObject Like(JToken from, JToken to, string action = "true") =>
             Post("auth/setMyLike", (string)from["token"], ("aId", (string)from["id"]), ("action", action), ("bId", (string)to["id"]), ("userId", (string)from["id"])).Result;
 
+        /// <summary>What the other user's phone publishes on the chat service.</summary>
+        public void Publish(string channel, int sentBy, string text, string id = null) =>
+            http.PostAsync(Url + "chat/publish?channel=" + channel, new StringContent(new JObject
+            {
+                ["Native_Message"] = new JObject { ["Message"] = text, ["SentBy"] = sentBy, ["UniqueMessageID"] = id ?? Guid.NewGuid().ToString() }
+            }.ToString())).Wait();
+
         public async Task<byte[]> Download(string url) => await http.GetByteArrayAsync(url);
     }
 }
