@@ -57,6 +57,10 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (page is CarouselPage carousel)
             {
+                // The renderer draws every child, whatever the page's own code overrides.
+                foreach (var child in carousel.Children)
+                    child.IsPlatformEnabled = true;
+                carousel.ChildAdded += (sender, e) => ((Page)e.Element).IsPlatformEnabled = true;
                 var current = carousel.CurrentPage;
                 carousel.CurrentPageChanged += (sender, e) =>
                 {
@@ -113,9 +117,26 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>What a finger does on the screen; every action runs on the main thread.</summary>
     public static class Finger
     {
+        /// <summary>True where the view, or one around it, is not enabled.</summary>
+        public static bool IsDisabled(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                if ((element as VisualElement)?.IsEnabled == false || (element as Cell)?.IsEnabled == false)
+                    return true;
+            return false;
+        }
+
+        /// <summary>A phone ignores a touch on a disabled view.</summary>
+        static void Touch(Element element)
+        {
+            if (IsDisabled(element))
+                throw new InvalidOperationException((element.StyleId ?? element.GetType().Name) + " is disabled");
+        }
+
         /// <summary>Taps a button, or the nearest view with a tap gesture (the view itself or one around it).</summary>
         public static void Tap(Element element) => MainThread.Invoke(() =>
         {
+            Touch(element);
             if (element is Button button)
             {
                 ((IButtonController)button).SendClicked();
@@ -141,15 +162,16 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Types the text into an entry or editor and, for an editor, leaves it (Completed).</summary>
         public static void Type(InputView input, string text) => MainThread.Invoke(() =>
         {
+            Touch(input);
             input.Text = text;
             (input as Editor)?.SendCompleted();
         });
 
-        public static void Pick(Picker picker, int index) => MainThread.Invoke(() => picker.SelectedIndex = index);
+        public static void Pick(Picker picker, int index) => MainThread.Invoke(() => { Touch(picker); picker.SelectedIndex = index; });
 
-        public static void Pick(DatePicker picker, DateTime date) => MainThread.Invoke(() => picker.Date = date);
+        public static void Pick(DatePicker picker, DateTime date) => MainThread.Invoke(() => { Touch(picker); picker.Date = date; });
 
-        public static void Toggle(Switch toggle) => MainThread.Invoke(() => toggle.IsToggled = !toggle.IsToggled);
+        public static void Toggle(Switch toggle) => MainThread.Invoke(() => { Touch(toggle); toggle.IsToggled = !toggle.IsToggled; });
 
         /// <summary>Swipes the carousel one page forward (1) or back (-1).</summary>
         public static void Swipe(CarouselPage carousel, int direction) => MainThread.Invoke(() =>

@@ -1,5 +1,5 @@
 // Stand-in for the phone's screen and touch: prints the page in front as text (each view with its
-// number, x:Name, type, text, placeholder or value, and whether it is hidden), and reads what a
+// number, x:Name, type, text, placeholder or value, and whether it is hidden or disabled), and reads what a
 // finger does, one command a line. Views are named by number, x:Name or text.
 using System;
 using System.Collections.Generic;
@@ -87,7 +87,7 @@ namespace Xamarin.Forms.Platform.Android
         static string Describe(Element element)
         {
             if (element is TextCell row)
-                return $"- Row {Quote(row.Text)} (tap)";
+                return $"- Row {Quote(row.Text)} (tap)" + (Finger.IsDisabled(row) ? " (disabled)" : "");
             if (!(element is View view))
                 return null;
             string name = element.StyleId;
@@ -107,7 +107,7 @@ namespace Xamarin.Forms.Platform.Android
             bool tappable = view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
             if (name == null && value == null && !tappable)
                 return null;
-            return $"{name ?? "-"} {view.GetType().Name} {value}".TrimEnd() + (tappable ? " (tap)" : "") + (IsHidden(view) ? " (hidden)" : "");
+            return $"{name ?? "-"} {view.GetType().Name} {value}".TrimEnd() + (tappable ? " (tap)" : "") + (IsHidden(view) ? " (hidden)" : "") + (Finger.IsDisabled(view) ? " (disabled)" : "");
         }
 
         static bool IsHidden(View view)
@@ -144,7 +144,9 @@ namespace Xamarin.Forms.Platform.Android
                 case "type": Finger.Type((InputView)Find(target), rest); break;
                 case "pick":
                     var picker = (Picker)Find(target);
-                    int item = int.TryParse(rest, out var n) ? n : MainThread.Invoke(() => picker.Items.IndexOf(rest));
+                    int item = MainThread.Invoke(() => picker.Items.IndexOf(rest));
+                    if (item < 0 && int.TryParse(rest, out var n))
+                        item = n;
                     Finger.Pick(picker, item);
                     break;
                 case "date": Finger.Pick((DatePicker)Find(target), DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture)); break;

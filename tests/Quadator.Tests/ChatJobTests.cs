@@ -89,6 +89,9 @@ namespace Quadator.Tests
             Phone.Tap("Bob");
             Phone.WaitFor<Chat>();
             Assert.False(Phone.Find<View>("MessageControls").IsEnabled);
+            Assert.Throws<InvalidOperationException>(() => Phone.Type("customchatinput", "Hi"));
+            Assert.Throws<InvalidOperationException>(() => Phone.Tap("sendchatbutton"));
+            Assert.Empty(server.State.Messages);
         }
     }
 }

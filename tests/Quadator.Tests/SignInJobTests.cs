@@ -62,11 +62,23 @@ namespace Quadator.Tests
             Phone.Tap("libral");
             Phone.Tap("NEXT STEP");
             Phone.WaitFor<AboutUser>();
-            var photo = Path.GetTempFileName();
-            File.WriteAllBytes(photo, new byte[] { 7, 7, 7 });
-            ((MediaImplementation)CrossMedia.Current).NextPhotoPath = photo;
-            Finger.Tap(Phone.Run(() => Views.All(Phone.Find<StackLayout>("ProfileStack")).OfType<FFImageLoading.Forms.CachedImage>().Last()));
-            Phone.WaitUntil(() => Constants.ChangedProfileImages.Any(i => i.file != null), "the picked photo");
+            var tiles = Phone.Find<StackLayout>("ProfileStack");
+            void PickPhoto(byte[] bytes)
+            {
+                var photo = Path.GetTempFileName();
+                File.WriteAllBytes(photo, bytes);
+                ((MediaImplementation)CrossMedia.Current).NextPhotoPath = photo;
+                int count = Phone.Run(() => tiles.Children.Count);
+                Finger.Tap(Phone.Run(() => Views.All(tiles).OfType<FFImageLoading.Forms.CachedImage>().Last()));
+                Phone.WaitUntil(() => tiles.Children.Count == count + 1, "the picked photo");
+            }
+            PickPhoto(new byte[] { 7, 7, 7 });
+            Phone.Tap("NEXT STEP");
+            Assert.Equal(Constants.aboutMe_nullcheck, Phone.Alert());
+            PickPhoto(new byte[] { 8, 8, 8 });
+            Finger.Tap(Phone.Run(() => Views.All(tiles).OfType<Image>().Last(i => i.IsVisible)));
+            Assert.Equal(Constants.Remove_pic, Phone.Alert());
+            Phone.WaitUntil(() => tiles.Children.Count == 2, "the removed photo");
             Phone.Type("editor", "Coffee and long walks.");
             Phone.Tap("NEXT STEP");
             Phone.WaitFor<Searchpreferance>();
