@@ -54,12 +54,16 @@ namespace Xamarin.Forms
 namespace Xamarin.Forms.Platform.Android
 {
     /// <summary>The app's main thread: one thread that runs queued work in order, with a
-    /// SynchronizationContext so awaits in page code come back to it.</summary>
+    /// SynchronizationContext so awaits in page code come back to it. Work that the app's threads,
+    /// timers and awaits post belongs to the process that started them; after a new process of the
+    /// app, what an earlier one posts is dropped, as it would have died with that process.</summary>
     public static class MainThread
     {
-        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        const int OfCurrentProcess = -1;
+        static readonly BlockingCollection<(Action action, int process)> queue = new BlockingCollection<(Action, int)>();
+        static readonly AsyncLocal<int> process = new AsyncLocal<int>();
         static readonly Thread thread;
-        static int busy;
+        static int busy, currentProcess;
 
         public static readonly ConcurrentQueue<Exception> UnhandledExceptions = new ConcurrentQueue<Exception>();
 
@@ -71,10 +75,19 @@ namespace Xamarin.Forms.Platform.Android
 
         public static bool IsCurrent => Thread.CurrentThread == thread;
 
-        public static void Post(Action action)
+        /// <summary>Starts a new process of the app: the earlier one's threads and timers post in vain.</summary>
+        public static void NewProcess() => Interlocked.Increment(ref currentProcess);
+
+        /// <summary>True on a thread, timer or await of an earlier process of the app.</summary>
+        public static bool IsOfEarlierProcess => process.Value != 0 && process.Value != Volatile.Read(ref currentProcess);
+
+        /// <summary>Queues work of the process that the calling thread belongs to.</summary>
+        public static void Post(Action action) => Enqueue(action, process.Value);
+
+        static void Enqueue(Action action, int owner)
         {
             Interlocked.Increment(ref busy);
-            queue.Add(action);
+            queue.Add((action, owner));
         }
 
         public static T Invoke<T>(Func<T> func)
@@ -82,11 +95,11 @@ namespace Xamarin.Forms.Platform.Android
             if (IsCurrent)
                 return func();
             var done = new TaskCompletionSource<T>();
-            Post(() =>
+            Enqueue(() =>
             {
                 try { done.SetResult(func()); }
                 catch (Exception ex) { done.SetException(ex); }
-            });
+            }, OfCurrentProcess);
             return done.Task.GetAwaiter().GetResult();
         }
 
@@ -101,11 +114,13 @@ namespace Xamarin.Forms.Platform.Android
         static void Loop()
         {
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
-            foreach (var action in queue.GetConsumingEnumerable())
+            foreach (var (action, owner) in queue.GetConsumingEnumerable())
             {
                 try
                 {
-                    action();
+                    process.Value = owner == OfCurrentProcess ? Volatile.Read(ref currentProcess) : owner;
+                    if (!IsOfEarlierProcess)
+                        action();
                 }
                 catch (Exception ex)
                 {
@@ -165,14 +180,10 @@ namespace Xamarin.Forms.Platform.Android
             sheet.SetResult(button);
         }
 
+        /// <summary>A new process's screen: no dialogs; the earlier process's never get an answer.</summary>
         public static void DismissAll()
         {
-            foreach (var dialog in Dialogs)
-            {
-                lock (dialogs) dialogs.Remove(dialog);
-                (dialog as AlertArguments)?.SetResult(false);
-                (dialog as ActionSheetArguments)?.SetResult(null);
-            }
+            lock (dialogs) dialogs.Clear();
         }
 
         internal static void OpenUri(Uri uri)
@@ -229,11 +240,17 @@ namespace Xamarin.Forms.Platform.Android
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ => MainThread.Post(() =>
+            timer = new Timer(_ =>
             {
-                if (!callback())
+                if (MainThread.IsOfEarlierProcess)
                     timer.Dispose();
-            }), null, interval, interval);
+                else
+                    MainThread.Post(() =>
+                    {
+                        if (!callback())
+                            timer.Dispose();
+                    });
+            }, null, interval, interval);
         }
 
         public void QuitApplication()
@@ -262,9 +279,11 @@ namespace Xamarin.Forms.Platform.Android
         {
             Timer timer;
 
+            /// <summary>The ticker serves every process of the app, whichever one started it.</summary>
             protected override void EnableTimer()
             {
-                timer = new Timer(_ => MainThread.Post(() => SendSignals()), null, 16, 16);
+                using (ExecutionContext.SuppressFlow())
+                    timer = new Timer(_ => MainThread.Post(() => SendSignals()), null, 16, 16);
             }
 
             protected override void DisableTimer()

@@ -50,6 +50,7 @@ namespace Quadator.Tests
         public static void NewProcess(TestServer server, bool keepUser = false)
         {
             Use(server);
+            MainThread.NewProcess();
             MainThread.UnhandledExceptions.Clear();
             Run(() =>
             {
@@ -105,8 +106,9 @@ namespace Quadator.Tests
 
         public static T WaitFor<T>() where T : Page
         {
-            WaitUntil(() => FormsAppCompatActivity.CurrentPage is T, typeof(T).Name);
-            return (T)Screen;
+            T seen = null;
+            WaitUntil(() => (seen = FormsAppCompatActivity.CurrentPage as T) != null, typeof(T).Name);
+            return seen;
         }
 
         /// <summary>A view of the current page by x:Name, or else by its text.</summary>
