@@ -798,7 +798,7 @@ namespace Quadator
             {
                 // In edit mode, the list starts as a copy of the user's saved images and the saved
                 // about-me text. Otherwise it starts empty. Either way, the add placeholder is
-                // appended next.
+                // appended next while the list is below the limit.
                 if (App.profilesetupmode == "edit")
                 {
                     _profileimages = new List<ProfileImage>(Constants.LoginUser.profileImages);
@@ -808,9 +808,10 @@ namespace Quadator
                 {
                     _profileimages = new List<ProfileImage>();
                 }
-                // The list always ends with one "AddButton.png" entry for the add tile. Counts
-                // below include it, so one real photo gives a Count of 2.
-                _profileimages.Add(new ProfileImage() { imagePath = "AddButton.png" });
+                // Below the limit the list ends with one "AddButton.png" entry for the add tile.
+                // Counts below include it, so one real photo gives a Count of 2.
+                if (_profileimages.Count < Constants.maxProfileImagesCount)
+                    _profileimages.Add(new ProfileImage() { imagePath = "AddButton.png" });
                 // This assigns the same list instance, not a copy, so every later Add or RemoveAt
                 // on _profileimages is also seen through Constants.ChangedProfileImages. The index
                 // searches in the tap handlers rely on both names meaning one list.

@@ -37,6 +37,7 @@ namespace Quadator
         public static bool didSelectImage { get; set; }
         public static SQLClient _SqlDbConnection { get; set; }
         public static bool timeintervallock;
+        private bool unreadTimerStarted;
         /// <summary>
         /// Builds the shared services and PubNub chat, then opens the Dashboard when a user id is
         /// saved in Preferences, otherwise Login. Any exception is only recorded, so a failure
@@ -312,7 +313,15 @@ namespace Quadator
                 {
                     Thread tupdatewebsiteview = new Thread(async () =>
                     {
-                        var response = await restmanager.ResetNotificationCount(_userid, true);
+                        NotificationCount response;
+                        try
+                        {
+                            response = await restmanager.ResetNotificationCount(_userid, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new NotificationCount { error = ex.Message };
+                        }
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error != null)
@@ -343,10 +352,6 @@ namespace Quadator
             catch (Exception ex)
             {
                 Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, "App:ResetNotificationCount"));
-            }
-            finally
-            {
-                Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData("App:ResetNotificationCount", "App:ResetNotificationCount"));
             }
 
 
@@ -439,28 +444,31 @@ namespace Quadator
         
         /// <summary>
         /// Polls PubNub for unread counts on every open channel at the interval in
-        /// Constants.TimeIntervalForUnreadmessage.
+        /// Constants.TimeIntervalForUnreadmessage. Only the first call starts the timer.
         /// </summary>
         public void GetUnreadMessageCount()
         {
             try
             {
+                if (unreadTimerStarted)
+                    return;
+                unreadTimerStarted = true;
 
                 Device.StartTimer(TimeSpan.FromSeconds(Constants.TimeIntervalForUnreadmessage), () =>
                 {
-                    timeintervallock = true;
                     if (UnReadMessageStats.AllChannels != null) {
                         if (UnReadMessageStats.AllChannels.Count > 0)
                         {
                             if (!timeintervallock)
                             {
+                                timeintervallock = true;
                                 var _channels = UnReadMessageStats.AllChannels.Keys.ToArray();
                                 var Lastreadtime = new long[_channels.Count()];
                                 for (var i = 0; i < _channels.Count(); i++)
                                 {
                                     // Reads the stored last-read time for each channel, in the
                                     // same order as the channel array passed to GetMessagecount.
-                                    Lastreadtime[i] = UnReadMessageStats.AllChannels.Where(x => x.Key.Contains(_channels[i])).Select(x => x.Value.lastreadTime).ToList().Single();
+                                    Lastreadtime[i] = UnReadMessageStats.AllChannels.Where(x => x.Key == _channels[i]).Select(x => x.Value.lastreadTime).ToList().Single();
                                     // A last-read time of 0 is sent as 1, so every channel gets a
                                     // nonzero value.
                                     if (Lastreadtime[i] == 0)
@@ -470,6 +478,7 @@ namespace Quadator
                                 }
 
                                 PubnubHelper.GetMessagecount(_channels, Lastreadtime);
+                                timeintervallock = false;
                             }
                         }
                     }

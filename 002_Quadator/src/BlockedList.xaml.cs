@@ -41,14 +41,20 @@ namespace Quadator
                     // back through BeginInvokeOnMainThread.
                     new Thread(async () =>
                     {
-                        Userlikes c = await App.restmanager.Getmylikes(Constants.LoginUser.id, false);
+                        Userlikes c;
+                        try
+                        {
+                            c = await App.restmanager.Getmylikes(Constants.LoginUser.id, false);
+                        }
+                        catch (Exception ex)
+                        {
+                            c = new Userlikes { error = ex.Message };
+                        }
                         Userlikes response = c;
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            // response is dereferenced here before the null test below, so a null
-                            // result throws inside the main-thread callback rather than taking the
-                            // else branch.
-                            if (response.error == null)
+                            // A null result takes this branch and only hides the indicator.
+                            if (response?.error == null)
                             {
                                 if (response != null)
                                 {

@@ -112,8 +112,8 @@ namespace Quadator
 		}
         private void InitiateTimeTokenUpdateService()
         {
-            // The callback returns true, so the timer repeats every
-            // TimeIntervalForUpdatingTheTimeToken seconds for as long as the app runs.
+            // The timer repeats every TimeIntervalForUpdatingTheTimeToken seconds while the page
+            // is on the navigation stack, and after that until the last read time is sent.
             Device.StartTimer(TimeSpan.FromSeconds(Constants.TimeIntervalForUpdatingTheTimeToken), () =>
             {
                 try
@@ -129,7 +129,7 @@ namespace Quadator
                 {
                     CrashlyticsKit.Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, nameof(Chat)));
                 }
-                return true;
+                return App.MainNavigationPage.Navigation.NavigationStack.Contains(this) || TimetoUpdateforReadTimeToken > LastreadmessageTime;
             });
         }
 
@@ -373,7 +373,7 @@ namespace Quadator
                         {
                             action = await DisplayActionSheet("Options", "Cancel", null, "Rate This User", "Unmatch This User", "Report This User");
                         }
-                        else if (!isAlreadyReated && currentmatchuser.bothInitiatedChat.ToLower() == "false" && currentmatchuser.firstChat.ToLower() != "none" && currentmatchuser.id == short.Parse(currentmatchuser.firstChat) && Constants.LoginUser.gender.ToLower() == "female" && currentmatchuser.gender.ToLower() == "male")
+                        else if (!isAlreadyReated && currentmatchuser.bothInitiatedChat.ToLower() == "false" && currentmatchuser.firstChat.ToLower() != "none" && currentmatchuser.id == int.Parse(currentmatchuser.firstChat) && Constants.LoginUser.gender.ToLower() == "female" && currentmatchuser.gender.ToLower() == "male")
                         {
                             action = await DisplayActionSheet("Options", "Cancel", null, "Rate This User", "Unmatch This User", "Report This User");
                         }
@@ -433,7 +433,15 @@ namespace Quadator
                     // to the main thread.
                     new System.Threading.Thread(async () =>
                     {
-                        Like response = await App.restmanager.Likeresult(Constants.LoginUser.id, "Undecided", currentmatchuser.id, true);
+                        Like response;
+                        try
+                        {
+                            response = await App.restmanager.Likeresult(Constants.LoginUser.id, "Undecided", currentmatchuser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Like { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)
@@ -509,7 +517,15 @@ namespace Quadator
                     {
                         // The profile page opens only when the server returns user data. The
                         // spinner is hidden in every branch.
-                        Userdetail response = await App.restmanager.Getuser(currentmatchuser.id, Constants.LoginUser.id, true);
+                        Userdetail response;
+                        try
+                        {
+                            response = await App.restmanager.Getuser(currentmatchuser.id, Constants.LoginUser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Userdetail { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)
@@ -684,9 +700,9 @@ namespace Quadator
                             {
                                 if (response.error == "TOKEN_PASSED_ID_NOT_FOUND")
                                 {
-                                    RActiveIndicator.IsVisible = false;
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
+                                        RActiveIndicator.IsVisible = false;
                                         DisplayAlert("Information", Constants.Isprofiledelete, "Ok");
                                         Helperclass.Profiledelete();
                                     });

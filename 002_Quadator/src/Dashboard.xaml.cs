@@ -312,7 +312,15 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-						Userdetail response = await App.restmanager.Getuser((int)Constants.LoginUser.id, (int)Constants.LoginUser.id, true);
+						Userdetail response;
+						try
+						{
+						    response = await App.restmanager.Getuser((int)Constants.LoginUser.id, (int)Constants.LoginUser.id, true);
+						}
+						catch (Exception ex)
+						{
+						    response = new Userdetail { error = ex.Message };
+						}
 						Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -382,7 +390,15 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "false", (int)_currentmatch.id, true);
+                        Like response;
+                        try
+                        {
+                            response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "false", (int)_currentmatch.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Like { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -466,7 +482,15 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "true", (int)_currentmatch.id, true);
+                        Like response;
+                        try
+                        {
+                            response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "true", (int)_currentmatch.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Like { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -533,7 +557,7 @@ namespace Quadator
 								else
 								{
 									DisplayAlert("Information", Constants.servernotavailable, "Ok");
-									Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(response.message,"Dashboard"));
+									Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(response.error,"Dashboard"));
 									RActiveIndicator.IsVisible = false;
 								}
 							}
@@ -686,7 +710,15 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-                    Findmatch Response = await App.restmanager.Findmatches((int)Constants.LoginUser.id, true);
+                    Findmatch Response;
+                    try
+                    {
+                        Response = await App.restmanager.Findmatches((int)Constants.LoginUser.id, true);
+                    }
+                    catch (Exception ex)
+                    {
+                        Response = new Findmatch { error = ex.Message };
+                    }
                     Device.BeginInvokeOnMainThread(() =>
 						{
 						if (Response.error == null)
@@ -775,7 +807,15 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-						Users Response = await App.restmanager.Resumelogin(_userid, true);
+						Users Response;
+						try
+						{
+						    Response = await App.restmanager.Resumelogin(_userid, true);
+						}
+						catch (Exception ex)
+						{
+						    Response = new Users { error = ex.Message };
+						}
 						Device.BeginInvokeOnMainThread(() =>
 						{
 							if (Response.error == null)

@@ -59,7 +59,7 @@ namespace Quadator
         //setting genderpreference list
         public List<ListOption> initlist()
         {
-            Genderlist = new List<ListOption>();
+            List<ListOption> Genderlist = new List<ListOption>();
             Genderlist.Add(
                 new ListOption
                 {
@@ -1048,6 +1048,11 @@ namespace Quadator
 
                         preference.IsVisible = false;
 
+                    }
+                    else
+                    {
+                        Activestackindecator.IsVisible = false;
+                        DisplayAlert("Quadator", Constants.apierrormessage, "Ok");
                     }
 
                 }

@@ -88,7 +88,15 @@ namespace Quadator
                             // main thread.
                             Thread thread = new Thread(async () =>
                             {
-                                Forgotpassworddata response = await App.restmanager.ForgotPasword(_phoneno);
+                                Forgotpassworddata response;
+                                try
+                                {
+                                    response = await App.restmanager.ForgotPasword(_phoneno) ?? new Forgotpassworddata { error = "No response" };
+                                }
+                                catch (Exception ex)
+                                {
+                                    response = new Forgotpassworddata { error = ex.Message };
+                                }
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
                                     // A null error means success; response.data.result.userId is

@@ -104,9 +104,8 @@ namespace Quadator
         int profileimageselected_Global = 0;
         protected override bool OnBackButtonPressed()
         {
-            // Returning true swallows back while no popup is open; with the popup open, false lets
-            // the platform handle it.
-            return !IsPopupisopen ? true : false;
+            // Back is swallowed whether the popup is open or not.
+            return true;
         }
         private void Image1_Tapped(object sender, EventArgs e)
         {
@@ -313,16 +312,17 @@ namespace Quadator
                         try
                         {
                             // Returns null when the user cancels, which leaves every slot as it
-                            // was; errors from the picker are swallowed by the empty catch.
+                            // was; errors from the picker are recorded.
                             profileimageselected = await MediaPicker.PickPhotoAsync(); // pick the image from gallery
                             if (profileimageselected != null)
                             {
+                                var picked = profileimageselected;
                                 if (profileimageselected_Global == 1)
                                 {
                                     imgpath1 = profileimageselected.FullPath;
                                     // The stream factory is called lazily by the image loader and
                                     // blocks on OpenReadAsync each time it runs.
-                                    profleImg_1.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_1.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     Emailvalidation.IsVisible = !Helperclass.CheckProfileImage1();
                                     UnSelectedImages_1.IsVisible = false;
                                     imgpath1deleted = false;
@@ -330,35 +330,35 @@ namespace Quadator
                                 if (profileimageselected_Global == 2)
                                 {
                                     imgpath2 = profileimageselected.FullPath;
-                                    profleImg_2.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_2.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     UnSelectedImages_2.IsVisible = false;
                                     imgpath2deleted = false;
                                 }
                                 if (profileimageselected_Global == 3)
                                 {
                                     imgpath3 = profileimageselected.FullPath;
-                                    profleImg_3.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_3.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     UnSelectedImages_3.IsVisible = false;
                                     imgpath3deleted = false;
                                 }
                                 if (profileimageselected_Global == 4)
                                 {
                                     imgpath4 = profileimageselected.FullPath;
-                                    profleImg_4.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_4.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     UnSelectedImages_4.IsVisible = false;
                                     imgpath4deleted = false;
                                 }
                                 if (profileimageselected_Global == 5)
                                 {
                                     imgpath5 = profileimageselected.FullPath;
-                                    profleImg_5.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_5.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     UnSelectedImages_5.IsVisible = false;
                                     imgpath5deleted = false;
                                 }
                                 if (profileimageselected_Global == 6)
                                 {
                                     imgpath6 = profileimageselected.FullPath;
-                                    profleImg_6.Source = ImageSource.FromStream(() => profileimageselected.OpenReadAsync().Result);
+                                    profleImg_6.Source = ImageSource.FromStream(() => picked.OpenReadAsync().Result);
                                     UnSelectedImages_6.IsVisible = false;
                                     imgpath6deleted = false;
                                 }
@@ -367,6 +367,7 @@ namespace Quadator
                         }
                         catch(Exception e)
                         {
+                            CrashlyticsKit.Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(e, "imagepicker"));
                         }
                     }
                     else
@@ -393,6 +394,8 @@ namespace Quadator
             try
             {
                 var item = args.SelectedItem as ListOption;
+                if (item == null)
+                    return;
                 ((ListView)sender).SelectedItem = null;
                 // Exactly one option ends up selected; the ItemsSource reset below forces the list
                 // to redraw the changed isselected flags.
@@ -842,6 +845,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath1) == false)
             {
+                profileimageselected_Global = 1;
                 DeletepictureUpload(imgpath1);
             }
         }
@@ -850,6 +854,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath2) == false)
             {
+                profileimageselected_Global = 2;
                 DeletepictureUpload(imgpath2);
             }
         }
@@ -857,6 +862,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath3) == false)
             {
+                profileimageselected_Global = 3;
                 DeletepictureUpload(imgpath3);
             }
         }
@@ -864,6 +870,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath4) == false)
             {
+                profileimageselected_Global = 4;
                 DeletepictureUpload(imgpath4);
             }
         }
@@ -871,6 +878,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath5) == false)
             {
+                profileimageselected_Global = 5;
                 DeletepictureUpload(imgpath5);
             }
         }
@@ -878,6 +886,7 @@ namespace Quadator
         {
             if (string.IsNullOrEmpty(imgpath6) == false)
             {
+                profileimageselected_Global = 6;
                 DeletepictureUpload(imgpath6);
             }
         }
@@ -935,8 +944,7 @@ namespace Quadator
         }
 
         /// <summary>
-        /// The counter shows the highest filled slot, not how many are filled: only slots 1 and 4
-        /// filled reads "4/6".
+        /// The counter shows how many slots are filled: only slots 1 and 4 filled reads "2/6".
         /// </summary>
         void CountImages()
         {
@@ -971,6 +979,7 @@ namespace Quadator
                 profilePic_imageupload1.Text = "6/6";
                 profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
             }
+            profilePic_imageupload1.Text = new[] { imgpath1, imgpath2, imgpath3, imgpath4, imgpath5, imgpath6 }.Count(path => !string.IsNullOrEmpty(path)) + "/6";
         }
         void Delpoup_Removeclicked(System.Object sender, System.EventArgs e)
         {

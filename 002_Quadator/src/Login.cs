@@ -128,7 +128,15 @@ namespace Quadator
 					// or inside the main-thread callback never reaches the catch below.
 					new Thread(async () =>
 					{
-						Users response = await App.restmanager.Login(email.Text, Password.Text);
+						Users response;
+						try
+						{
+						    response = await App.restmanager.Login(email.Text.Trim(), Password.Text);
+						}
+						catch (Exception ex)
+						{
+						    response = new Users { error = ex.Message };
+						}
 
 						// Page, alert and indicator changes must run on the UI thread, so the
 						// whole response is handled inside this callback.

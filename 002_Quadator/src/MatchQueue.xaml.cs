@@ -137,7 +137,15 @@ namespace Quadator
                     RActiveIndicator.IsVisible = true;
                     new Thread(async () =>
                     {
-                        Userlikes c = await App.restmanager.Getmylikes(Constants.LoginUser.id, true);
+                        Userlikes c;
+                        try
+                        {
+                            c = await App.restmanager.Getmylikes(Constants.LoginUser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            c = new Userlikes { error = ex.Message };
+                        }
                         Userlikes response = c;
                         Device.BeginInvokeOnMainThread(() =>
                         {
@@ -183,9 +191,7 @@ namespace Quadator
                                             long[] _timestamps = new long[_channels.Count()];
                                             for (int i = 0; i < UnReadMessageStats.AllChannels.Count(); i++)
                                             {
-                                                // Contains instead of equality: Single throws if one
-                                                // channel name is a substring of another.
-                                                _timestamps[i] = UnReadMessageStats.AllChannels.Where(x => x.Key.Contains(_channels[i])).Select(x => x.Value.lastreadTime).ToList().Single();
+                                                _timestamps[i] = UnReadMessageStats.AllChannels.Where(x => x.Key == _channels[i]).Select(x => x.Value.lastreadTime).ToList().Single();
                                                 if (_timestamps[i] == 0)
                                                 {
                                                     // A zero time is sent as 1, as the unread-count
@@ -715,10 +721,11 @@ namespace Quadator
         {
             try
             {
-                // The timer never stops because it always returns true, so it keeps running after
-                // the page is left.
+                // The timer stops once the page has left the navigation stack.
                 Device.StartTimer(TimeSpan.FromSeconds(Constants.TimeIntervalForGettingHeartBeat), () =>
                 {
+                    if (!App.MainNavigationPage.Navigation.NavigationStack.Contains(this))
+                        return false;
                     if (allchannels != null && allchannels.Count() > 0)
                     {
                         // Runs a history fetch when all replies are in, or while the retry count
@@ -769,8 +776,7 @@ namespace Quadator
                 // Setting 10 keeps the timer from fetching again until it has counted past 10.
                 HeartBeatTryCount = 10;
                 int unreadcount = 0;
-                // The UI work runs later on the main thread, so unreadcount is still 0 when it is
-                // read below and the unread flag is always set to false.
+                // The unread flag is set on the main thread once the messages are counted.
                 Device.BeginInvokeOnMainThread(() =>
                 {
 
@@ -822,15 +828,15 @@ namespace Quadator
 
                         }
                     }
+                    if (unreadcount > 0)
+                    {
+                        Constants.unreadmassage = true;
+                    }
+                    else
+                    {
+                        Constants.unreadmassage = false;
+                    }
                 });
-                if (unreadcount > 0)
-                {
-                    Constants.unreadmassage = true;
-                }
-                else
-                {
-                    Constants.unreadmassage = false;
-                }
             }
             catch (Exception e)
             {

@@ -57,10 +57,17 @@ namespace Quadator
                     // alert after it goes through BeginInvokeOnMainThread.
                     new Thread(async () =>
                     {
-                        // Sends the confirm field untrimmed, although the match check compares
-                        // trimmed text; surrounding spaces reach the server as part of the
-                        // password.
-                        Passwordrestdata response = await App.restmanager.ForgotPasswordreset(_userid, Confirmpassword.Text);
+                        // Sends the confirm field trimmed, as the match check compares it and as
+                        // sign-up stores a password.
+                        Passwordrestdata response;
+                        try
+                        {
+                            response = await App.restmanager.ForgotPasswordreset(_userid, Confirmpassword.Text.Trim());
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Passwordrestdata { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

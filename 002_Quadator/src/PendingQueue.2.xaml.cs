@@ -268,7 +268,15 @@ namespace Quadator
                         // posted back to the main thread with BeginInvokeOnMainThread.
                         new Thread(async () =>
                         {
-                            var response = await App.restmanager.Likeresult(Constants.LoginUser.id, _action, _currentmatch.id, true);
+                            Like response;
+                            try
+                            {
+                                response = await App.restmanager.Likeresult(Constants.LoginUser.id, _action, _currentmatch.id, true);
+                            }
+                            catch (Exception ex)
+                            {
+                                response = new Like { error = ex.Message };
+                            }
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 if (response.error == null)

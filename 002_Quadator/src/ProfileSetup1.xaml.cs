@@ -115,8 +115,10 @@ namespace Quadator
                                 "OK");
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        CrashlyticsKit.Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex,
+                            "ProfileSetup1"));
                     }
                 }
             }

@@ -152,7 +152,7 @@ namespace Quadator
 						App.isAgeAbove25 = true;
 						// Pages are reinserted only when 7 or fewer children exist. New instances
 						// are created only when nothing was saved earlier.
-						if (App.mainCarouselPage != null && App.mainCarouselPage.Children.Count <= 7)
+						if (App.mainCarouselPage != null && App.mainCarouselPage.Children.Count < 7)
 						{
 							if (App.isFemale && App.isInterestedinmale)
 							{
@@ -325,7 +325,7 @@ namespace Quadator
 						// Unlike in SetInitiateEditMode, all three restored pages are refreshed
 						// from the profile here, and SetAgeDots runs only when pages were actually
 						// inserted.
-						if (App.mainCarouselPage != null && App.mainCarouselPage.Children.Count <= 7)
+						if (App.mainCarouselPage != null && App.mainCarouselPage.Children.Count < 7)
 						{
 							if (App.isFemale && App.isInterestedinmale)
 							{

@@ -143,7 +143,7 @@ namespace Quadator
                                     }
                                     else
                                     {
-                                        ProfileSetup2 setup2 = (ProfileSetup2)previousPage;
+                                        ProfileSetup2 setup2 = previousPage as ProfileSetup2;
                                         // Fraternity or sorority is required only when
                                         // App.isAgeAbove25 is false.
                                         if (App.isAgeAbove25 == false && string.IsNullOrEmpty(Constants.LoginUser.fraternitySorority))

@@ -115,9 +115,9 @@ namespace Quadator
         {
             try
             {
-                // If the cell's parent is not a TransitionNavigationPage, the next line throws and
-                // the popup is never shown.
-                var parent = this.Parent as TransitionNavigationPage;
+                // The transition is set on the app's navigation page; the cell's own parent is
+                // its list.
+                var parent = App.MainNavigationPage;
                 parent.TransitionType = TransitionType.SlideFromTop;
 
                 // The popup gets the Id and Fullname of the profile bound when the tap happens.

@@ -217,13 +217,21 @@ namespace Quadator
 
                             // Edit mode updates the existing user; any other mode creates the
                             // account through Signupdetail.
-                            if (App.profilesetupmode == "edit")
+                            try
                             {
-                                response = await App.restmanager.Edituser(Constants.LoginUser, true);
+                                if (App.profilesetupmode == "edit")
+                                {
+                                    response = await App.restmanager.Edituser(Constants.LoginUser, true);
+                                }
+                                else
+                                {
+                                    response = await App.restmanager.Signupdetail(Constants.LoginUser);
+                                }
+                                response = response ?? new Signupdetaildata { error = "No response" };
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                response = await App.restmanager.Signupdetail(Constants.LoginUser);
+                                response = new Signupdetaildata { error = ex.Message };
                             }
 
 

@@ -115,7 +115,15 @@ namespace Quadator
                             // call returns before the response arrives; every UI change afterwards
                             // is marshalled back through BeginInvokeOnMainThread.
                             new Thread(async () => {
-                                var list = await App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim());
+                                Signupdata list;
+                                try
+                                {
+                                    list = await App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim());
+                                }
+                                catch (Exception ex)
+                                {
+                                    list = new Signupdata { error = ex.Message };
+                                }
 
                                 Device.BeginInvokeOnMainThread(() => {
                                     if (list.error == null)

@@ -110,7 +110,15 @@ namespace Quadator
                         // answer is saved. Tapping again starts another request.
                         Thread thread = new Thread(async () => {
 
-                            var response =await App.restmanager.DatingAnswer(Constants.LoginUser.id,_userid,_action,true);
+                            Rateuser response;
+                            try
+                            {
+                                response = await App.restmanager.DatingAnswer(Constants.LoginUser.id,_userid,_action,true);
+                            }
+                            catch (Exception ex)
+                            {
+                                response = new Rateuser { error = ex.Message };
+                            }
 
                             // Success needs both a null error and this exact message text. Any
                             // other message with a null error does nothing: the popup stays open
@@ -129,15 +137,18 @@ namespace Quadator
                                     Constants.LoginUser.quadatorAvgUserRating = response.data.quadatorAvgUserRating;
                                     // The context goes back to "ChatView" before cached messages
                                     // load, undoing the clear made in OnAppearing.
-                                    PubnubHelper.currentcontext = "ChatView";
-                                    PopupNavigation.Instance.PopAsync(true);
-                                    PubnubHelper.LoadcachedMessages();
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        PubnubHelper.currentcontext = "ChatView";
+                                        PopupNavigation.Instance.PopAsync(true);
+                                        PubnubHelper.LoadcachedMessages();
+                                    });
                                 }
                             }
                             else
                             {
                                 // Alerts touch the page, so this branch moves them onto the UI
-                                // thread. The success branch above does not do this.
+                                // thread, as the success branch does with the popup.
                                 Device.BeginInvokeOnMainThread(() => {
 
                                     // This error code means the logged-in profile no longer exists

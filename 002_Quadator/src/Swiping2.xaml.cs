@@ -272,7 +272,15 @@ namespace Quadator
 
                         // Sends the three grades (1 to 5) from a new thread. When answer is not
                         // "yes", accuracy is still 0 here and is sent as 0.
-                        Rateuser response = await App.restmanager.Rateuser(Constants.LoginUser.id, userid, answer, accuracy, quility, follow, matchusergender, true);
+                        Rateuser response;
+                        try
+                        {
+                            response = await App.restmanager.Rateuser(Constants.LoginUser.id, userid, answer, accuracy, quility, follow, matchusergender, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Rateuser { error = ex.Message };
+                        }
                         if (response.error == null)
                         {
                             // Local state changes only when the message matches this exact text. A
@@ -297,9 +305,12 @@ namespace Quadator
                                 // The context is set to "ChatView" before the popup closes and
                                 // cached messages reload. OnAppearing set it to "" while the popup
                                 // was open.
-                                PubnubHelper.currentcontext = "ChatView";
-                                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
-                                PubnubHelper.LoadcachedMessages();
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    PubnubHelper.currentcontext = "ChatView";
+                                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
+                                    PubnubHelper.LoadcachedMessages();
+                                });
 
                             }
                         }

@@ -110,7 +110,15 @@ namespace Quadator
                 {
                     new Thread(async () =>
                     {
-                        var response = await App.restmanager.Blockuser(Constants.LoginUser.id, blockuserid, blockcomment, true);
+                        Blockuser response;
+                        try
+                        {
+                            response = await App.restmanager.Blockuser(Constants.LoginUser.id, blockuserid, blockcomment, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Blockuser { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

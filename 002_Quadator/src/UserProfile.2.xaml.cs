@@ -23,7 +23,15 @@ namespace Quadator
                     (new System.Threading.Thread(async () =>
                     {
 
-                        var response = await App.restmanager.Unragisterdevicetoken(Constants.LoginUser.id, true);
+                        Unragisterdevice response;
+                        try
+                        {
+                            response = await App.restmanager.Unragisterdevicetoken(Constants.LoginUser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Unragisterdevice { error = ex.Message };
+                        }
                         // The request completes on a background thread, so the alerts, state
                         // resets and navigation are marshalled to the main thread.
                         Device.BeginInvokeOnMainThread(() =>
@@ -128,7 +136,15 @@ namespace Quadator
                     (new System.Threading.Thread(async () =>
                     {
 
-                        var response = await App.restmanager.Deleteaccount(Constants.LoginUser.id, true);
+                        Deleteaccount response;
+                        try
+                        {
+                            response = await App.restmanager.Deleteaccount(Constants.LoginUser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Deleteaccount { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -70,7 +70,15 @@ namespace Quadator
                     {                        
                         // The request runs on a new thread. Anything that touches the page must go
                         // through BeginInvokeOnMainThread, as the callback below does.
-                        Userdetail response = await App.restmanager.Getuser(Constants.LoginUser.id, Constants.LoginUser.id, true);
+                        Userdetail response;
+                        try
+                        {
+                            response = await App.restmanager.Getuser(Constants.LoginUser.id, Constants.LoginUser.id, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Userdetail { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             // An error value of null means success. The profile preview is pushed
@@ -200,8 +208,8 @@ namespace Quadator
                     App.isInterestedinmale = false;
                 }
                 App.isProfileLoadPassComplete = true;
-                // This line runs after the gender check above, so the flag is false by the time
-                // the loop below reads it.
+                // Cleared so that SetInitiateEditMode below inserts the initiate page into the new
+                // carousel, which sets the flag again.
                 App.isInitatedSectionAdded = false;
                 foreach (ContentPage page in ((CarouselPage)App.mainCarouselPage).Children)
                 {
@@ -500,9 +508,8 @@ namespace Quadator
                 // loading the page does not send a hide request to the server. It is attached
                 // again at 447.
                 profilehide.Toggled -= hideprofile_click;
-                // Any value other than "true", ignoring case, leaves the switch off. A null value
-                // throws here, and the catch below records it.
-                if (Constants.LoginUser.potentialMatches.ToLower() == "true")
+                // Any value other than "true", ignoring case, leaves the switch off, null too.
+                if (Constants.LoginUser.potentialMatches?.ToLower() == "true")
                 {
                     profilehide.IsToggled = true;
                 }
@@ -532,7 +539,15 @@ namespace Quadator
                         // This sends the switch's current state, which is already the new value.
                         // The local potentialMatches is updated only when the server reports no
                         // error. On failure the switch keeps the new state.
-                        Hideuser response = await App.restmanager.Hideuserprofile(Constants.LoginUser.id, profilehide.IsToggled, true);
+                        Hideuser response;
+                        try
+                        {
+                            response = await App.restmanager.Hideuserprofile(Constants.LoginUser.id, profilehide.IsToggled, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            response = new Hideuser { error = ex.Message };
+                        }
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -45,6 +45,14 @@ namespace Quadator.Tests
             Phone.WaitUntil(() => PubnubHelper.currentSubscribedChannels?.Contains(channel) == true, "the subscription");
             System.Threading.Thread.Sleep(300);
             Say("   ");
+            // The match is gone on the server for a moment: the chat does not start, and sending works again.
+            var match = server.State.Matches.Single();
+            lock (server.State.Sync)
+                server.State.Matches.Remove(match);
+            Say("Hi Bob");
+            Phone.WaitUntil(() => Phone.Find<View>("sendchatbutton").IsEnabled, "the send button back");
+            lock (server.State.Sync)
+                server.State.Matches.Add(match);
             Say("Hi Bob");
             Phone.WaitUntil(() => Messages(chat).Any(m => m.User_Message == "Hi Bob" && !m.IsIncoming), "my message back from the chat service");
             Assert.Single(server.State.Messages);
@@ -69,6 +77,22 @@ namespace Quadator.Tests
             Phone.WaitFor<MatchQueue>();
             Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<Label>().Any(l => l.Text == "How are you?" && l.FontFamily.Contains("Bold")), "Ann's last message in bold");
             Phone.WaitUntil(() => UnReadMessageStats.AllChannels[channel].lastUnreadCount == 3, "the unread count");
+        }
+
+        [Fact]
+        public void TheDashboardCountsUnreadMessagesOfKnownConversations()
+        {
+            using var server = new TestServer();
+            var ann = server.ActiveUser("Ann", "Female", "Male");
+            var bob = server.ActiveUser("Bob", "Male", "Female");
+            Match(server, ann, bob);
+            server.Post("auth/initiateChatStatus", (string)bob["token"], ("myId", (string)bob["id"]), ("matchId", (string)ann["id"]), ("userId", (string)bob["id"])).Wait();
+            Phone.SignedIn(server, bob);
+            Phone.OpenMatchQueue("Ann");
+            Phone.Tap("backarrow");
+            Phone.WaitFor<Dashboard>();
+            server.Publish(server.State.Matches.Single().channel, (int)ann["id"], "Hi Bob");
+            Phone.WaitUntil(() => Phone.Find<View>("unreadbadge").IsVisible, "the unread mark", (int)Constants.TimeIntervalForUnreadmessage + 10);
         }
 
         [Fact]

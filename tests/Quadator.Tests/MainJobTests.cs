@@ -210,7 +210,9 @@ namespace Quadator.Tests
         {
             using var server = new TestServer();
             var bob = server.ActiveUser("Bob", "Male", "Female");
-            var photo = (string)bob["profileImages"][0]["imagePath"];
+            var photos = Enumerable.Range(0, Constants.maxProfileImagesCount).Select(i => (string)bob["profileImages"][0]["imagePath"] + (i == 0 ? "" : "?" + i)).ToArray();
+            lock (server.State.Sync)
+                server.State.Users[(int)bob["id"]].images = photos.Select((url, i) => (url, i == 0)).ToList();
             Phone.SignedIn(server, bob);
             Phone.Tap("Profilemenu");
             Phone.WaitFor<UserProfile>();
@@ -218,12 +220,13 @@ namespace Quadator.Tests
             Phone.WaitFor<ProfileSetup1>();
             var carousel = Phone.Run(() => App.mainCarouselPage);
             Phone.WaitUntil(() => { Finger.Swipe(carousel, 1); return Phone.Screen is AboutUser; }, "the about-me page");
+            Assert.DoesNotContain(Phone.Run(() => Views.All(Phone.Screen).OfType<Label>().ToList()), l => l.Text == "AddButton.png");
             Phone.Type("editor", "Now into hiking.");
             Phone.WaitUntil(() => { Finger.Swipe(carousel, 1); return Phone.Screen is Searchpreferance; }, "the last page");
             Phone.Tap("GET STARTED");
             Phone.WaitUntil(() => server.State.Users[(int)bob["id"]].aboutMe == "Now into hiking.", "the edited profile on the server");
             Phone.WaitFor<Dashboard>();
-            Assert.Equal(new[] { photo }, server.State.Users[(int)bob["id"]].images.Select(i => i.url));
+            Assert.Equal(photos, server.State.Users[(int)bob["id"]].images.Select(i => i.url));
         }
 
         [Fact]

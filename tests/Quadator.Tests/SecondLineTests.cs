@@ -28,14 +28,14 @@ namespace Quadator.Tests
             Assert.Equal("Women", Phone.Find<Label>("SelectedGenderPreference").Text);
             Phone.Tap("Update");
             Assert.Equal(Constants.OpenFor, Phone.Alert());
-            Finger.Tap(Row("onselectedOpen", "Women"));
+            Finger.Tap(Row("onselectedOpen", "Men"));
             Finger.Tap(Row("OpenToggleView", "male-green"));
             Finger.Tap(Row("onselectedshowMe", "Interested in me"));
             Finger.Tap(Row("Showme_ToggleView", "female-yellow"));
             Phone.Tap("Update");
             Phone.WaitUntil(() => Phone.Find<View>("UpdateAlert").IsVisible, "the saved notice");
             var saved = server.State.Users[(int)bob["id"]];
-            Assert.Equal(("female", "receive"), (saved.openToMode, saved.myDateMeMode));
+            Assert.Equal(("female", "receive", "Female"), (saved.openToMode, saved.myDateMeMode, saved.interestedIn));
             Assert.Equal("receive", Helperclass.getUserdetail().myDateMeMode);
         }
 
@@ -51,6 +51,11 @@ namespace Quadator.Tests
             server.Post("auth/blockAUser", (string)bob["token"], ("blockedById", (string)bob["id"]), ("blockId", (string)ann["id"]), ("blockingReason", "Other"), ("otherReason", "other"), ("userId", (string)bob["id"])).Wait();
             Open(new BlockedList());
             Phone.WaitUntil(() => Views.All(Phone.Screen).OfType<TextCell>().Any(c => c.Text == "Ann"), "Ann in the list");
+            // A server that answers with an empty body only ends the wait.
+            Constants.Base_URL = server.Url + "gone/";
+            var page = new BlockedList();
+            Open(page);
+            Phone.WaitUntil(() => !page.FindByName<View>("BlockedUserListactiveIndicator").IsVisible, "the indicator hidden");
         }
 
         [Fact]
@@ -62,10 +67,20 @@ namespace Quadator.Tests
             Phone.WaitFor<ImagePicker>();
             Phone.Tap("continue");
             Assert.Equal(Constants.profileimage_emptycheck, Phone.Alert());
-            var photo = Path.GetTempFileName();
-            Xamarin.Essentials.MediaPicker.NextPhotoPath = photo;
+            Xamarin.Essentials.MediaPicker.NextPhotoPath = Path.GetTempFileName();
             Phone.Tap("UnSelectedImages_1");
             Phone.WaitUntil(() => Phone.Find<Label>("profilePic_imageupload1").Text == "1/6", "the first photo");
+            // The first photo's options open, an empty slot's pick is cancelled, then the first photo is deleted.
+            Phone.Tap("profleImg_1");
+            Phone.Tap("UnSelectedImages_2");
+            Phone.Tap("delete1");
+            Phone.WaitUntil(() => Phone.Find<Label>("profilePic_imageupload1").Text == "0/6" && Phone.Find<Label>("UnSelectedImages_1").IsVisible, "the first slot emptied");
+            Xamarin.Essentials.MediaPicker.NextPhotoPath = Path.GetTempFileName();
+            Phone.Tap("UnSelectedImages_1");
+            Phone.WaitUntil(() => Phone.Find<Label>("profilePic_imageupload1").Text == "1/6", "the first photo again");
+            Phone.Tap("pencil");
+            Finger.Back();
+            Assert.IsType<ImagePicker>(Phone.Screen);
             Phone.Tap("continue");
             Phone.WaitFor<BasicInfo>();
         }

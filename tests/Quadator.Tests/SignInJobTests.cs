@@ -86,6 +86,10 @@ namespace Quadator.Tests
             Finger.Pick(Phone.Find<Picker>("ageendpicker"), 20);
             Finger.Pick(Phone.Find<Picker>("heightstratpicker"), 1);
             Finger.Pick(Phone.Find<Picker>("heightendpicker"), 6);
+            Constants.Base_URL = server.Url + "gone/";
+            Phone.Tap("GET STARTED");
+            Assert.Equal(Constants.internet_connectivity_check, Phone.Alert());
+            Constants.Base_URL = server.Url;
             Phone.Tap("GET STARTED");
             Phone.WaitFor<Dashboard>();
 
@@ -216,6 +220,10 @@ namespace Quadator.Tests
             Phone.Tap("Forgotpassword");
             Phone.WaitFor<Forgotpassword>();
             Phone.Type("phoneno", "5550000004");
+            Constants.Base_URL = server.Url + "gone/";
+            Phone.Tap("send");
+            Assert.Equal(Constants.internet_connectivity_check, Phone.Alert());
+            Constants.Base_URL = server.Url;
             Phone.Tap("send");
             Phone.WaitFor<VerificationCode>();
             Phone.Type("vcode", server.LastCode());

@@ -140,7 +140,15 @@ namespace Quadator.Models
                                 // change.
                                 new Thread(async () =>
                                 {
-                                    var response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
+                                    Chatinitate response;
+                                    try
+                                    {
+                                        response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        response = new Chatinitate { error = ex.Message };
+                                    }
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
                                         if (response.error == null)
@@ -165,6 +173,7 @@ namespace Quadator.Models
                                         }
                                         else
                                         {
+                                            MakeSendButtonEnable = true;
                                             // This error code is treated as a deleted profile: an
                                             // alert is shown and Helperclass.Profiledelete runs.
                                             // No message is published.
@@ -199,7 +208,7 @@ namespace Quadator.Models
                             });
                         }
                     }
-                    else if (_mycontact.isChatInitiated.ToLower() == "true" && _mycontact.bothInitiatedChat.ToLower() == "false")
+                    else if (_mycontact.isChatInitiated.ToLower() == "true" && (_mycontact.bothInitiatedChat ?? "false").ToLower() == "false")
                     {
                         try
                         {
@@ -207,7 +216,15 @@ namespace Quadator.Models
                             {
                                 new Thread(async () =>
                                 {
-                                    var response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
+                                    Chatinitate response;
+                                    try
+                                    {
+                                        response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        response = new Chatinitate { error = ex.Message };
+                                    }
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
                                         if (response.error == null)
@@ -226,6 +243,7 @@ namespace Quadator.Models
                                         }
                                         else
                                         {
+                                            MakeSendButtonEnable = true;
                                             if (response.error == "TOKEN_PASSED_ID_NOT_FOUND")
                                             {
                                                 Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Information", Constants.Isprofiledelete, "Ok");
@@ -270,7 +288,7 @@ namespace Quadator.Models
                         }
                         catch (Exception ex)
                         {
-
+                            Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, "MainPageViewModel"));
                         }
                         finally
                         {
