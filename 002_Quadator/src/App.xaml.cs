@@ -313,15 +313,7 @@ namespace Quadator
                 {
                     Thread tupdatewebsiteview = new Thread(async () =>
                     {
-                        NotificationCount response;
-                        try
-                        {
-                            response = await restmanager.ResetNotificationCount(_userid, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new NotificationCount { error = ex.Message };
-                        }
+                        var response = await Helperclass.CallServer(() => restmanager.ResetNotificationCount(_userid, true));
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error != null)

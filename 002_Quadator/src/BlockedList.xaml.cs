@@ -41,15 +41,7 @@ namespace Quadator
                     // back through BeginInvokeOnMainThread.
                     new Thread(async () =>
                     {
-                        Userlikes c;
-                        try
-                        {
-                            c = await App.restmanager.Getmylikes(Constants.LoginUser.id, false);
-                        }
-                        catch (Exception ex)
-                        {
-                            c = new Userlikes { error = ex.Message };
-                        }
+                        Userlikes c = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, false));
                         Userlikes response = c;
                         Device.BeginInvokeOnMainThread(() =>
                         {

@@ -433,15 +433,7 @@ namespace Quadator
                     // to the main thread.
                     new System.Threading.Thread(async () =>
                     {
-                        Like response;
-                        try
-                        {
-                            response = await App.restmanager.Likeresult(Constants.LoginUser.id, "Undecided", currentmatchuser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Like { error = ex.Message };
-                        }
+                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult(Constants.LoginUser.id, "Undecided", currentmatchuser.id, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)
@@ -517,15 +509,7 @@ namespace Quadator
                     {
                         // The profile page opens only when the server returns user data. The
                         // spinner is hidden in every branch.
-                        Userdetail response;
-                        try
-                        {
-                            response = await App.restmanager.Getuser(currentmatchuser.id, Constants.LoginUser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Userdetail { error = ex.Message };
-                        }
+                        Userdetail response = await Helperclass.CallServer(() => App.restmanager.Getuser(currentmatchuser.id, Constants.LoginUser.id, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -312,15 +312,7 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-						Userdetail response;
-						try
-						{
-						    response = await App.restmanager.Getuser((int)Constants.LoginUser.id, (int)Constants.LoginUser.id, true);
-						}
-						catch (Exception ex)
-						{
-						    response = new Userdetail { error = ex.Message };
-						}
+						Userdetail response = await Helperclass.CallServer(() => App.restmanager.Getuser((int)Constants.LoginUser.id, (int)Constants.LoginUser.id, true));
 						Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -390,15 +382,7 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response;
-                        try
-                        {
-                            response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "false", (int)_currentmatch.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Like { error = ex.Message };
-                        }
+                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult((int)Constants.LoginUser.id, "false", (int)_currentmatch.id, true));
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -482,15 +466,7 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response;
-                        try
-                        {
-                            response = await App.restmanager.Likeresult((int)Constants.LoginUser.id, "true", (int)_currentmatch.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Like { error = ex.Message };
-                        }
+                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult((int)Constants.LoginUser.id, "true", (int)_currentmatch.id, true));
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -710,15 +686,7 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-                    Findmatch Response;
-                    try
-                    {
-                        Response = await App.restmanager.Findmatches((int)Constants.LoginUser.id, true);
-                    }
-                    catch (Exception ex)
-                    {
-                        Response = new Findmatch { error = ex.Message };
-                    }
+                    Findmatch Response = await Helperclass.CallServer(() => App.restmanager.Findmatches((int)Constants.LoginUser.id, true));
                     Device.BeginInvokeOnMainThread(() =>
 						{
 						if (Response.error == null)
@@ -807,15 +775,7 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-						Users Response;
-						try
-						{
-						    Response = await App.restmanager.Resumelogin(_userid, true);
-						}
-						catch (Exception ex)
-						{
-						    Response = new Users { error = ex.Message };
-						}
+						Users Response = await Helperclass.CallServer(() => App.restmanager.Resumelogin(_userid, true));
 						Device.BeginInvokeOnMainThread(() =>
 						{
 							if (Response.error == null)

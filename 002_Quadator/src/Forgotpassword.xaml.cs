@@ -88,15 +88,7 @@ namespace Quadator
                             // main thread.
                             Thread thread = new Thread(async () =>
                             {
-                                Forgotpassworddata response;
-                                try
-                                {
-                                    response = await App.restmanager.ForgotPasword(_phoneno) ?? new Forgotpassworddata { error = "No response" };
-                                }
-                                catch (Exception ex)
-                                {
-                                    response = new Forgotpassworddata { error = ex.Message };
-                                }
+                                Forgotpassworddata response = await Helperclass.CallServer(() => App.restmanager.ForgotPasword(_phoneno)) ?? new Forgotpassworddata { error = "No response" };
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
                                     // A null error means success; response.data.result.userId is

@@ -67,6 +67,21 @@ namespace Quadator
 
         #region Session
         /// <summary>
+        /// Awaits a server call made on a worker thread. A call that throws comes back as a reply
+        /// with error set to the exception's message, as ApiService answers its own failures.
+        /// </summary>
+        public static async Task<T> CallServer<T>(Func<Task<T>> call) where T : ModelBase, new()
+        {
+            try
+            {
+                return await call();
+            }
+            catch (Exception ex)
+            {
+                return new T { error = ex.Message };
+            }
+        }
+        /// <summary>
         /// Registers the current push token of the signed-in user with the server, on a worker
         /// thread; once the server took it, it becomes lastDeviceToken. from names the caller.
         /// </summary>

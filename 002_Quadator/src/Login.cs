@@ -128,15 +128,7 @@ namespace Quadator
 					// or inside the main-thread callback never reaches the catch below.
 					new Thread(async () =>
 					{
-						Users response;
-						try
-						{
-						    response = await App.restmanager.Login(email.Text.Trim(), Password.Text);
-						}
-						catch (Exception ex)
-						{
-						    response = new Users { error = ex.Message };
-						}
+						Users response = await Helperclass.CallServer(() => App.restmanager.Login(email.Text.Trim(), Password.Text));
 
 						// Page, alert and indicator changes must run on the UI thread, so the
 						// whole response is handled inside this callback.

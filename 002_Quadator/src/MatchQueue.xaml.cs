@@ -137,15 +137,7 @@ namespace Quadator
                     RActiveIndicator.IsVisible = true;
                     new Thread(async () =>
                     {
-                        Userlikes c;
-                        try
-                        {
-                            c = await App.restmanager.Getmylikes(Constants.LoginUser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            c = new Userlikes { error = ex.Message };
-                        }
+                        Userlikes c = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, true));
                         Userlikes response = c;
                         Device.BeginInvokeOnMainThread(() =>
                         {

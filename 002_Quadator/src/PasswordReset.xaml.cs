@@ -59,15 +59,7 @@ namespace Quadator
                     {
                         // Sends the confirm field trimmed, as the match check compares it and as
                         // sign-up stores a password.
-                        Passwordrestdata response;
-                        try
-                        {
-                            response = await App.restmanager.ForgotPasswordreset(_userid, Confirmpassword.Text.Trim());
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Passwordrestdata { error = ex.Message };
-                        }
+                        Passwordrestdata response = await Helperclass.CallServer(() => App.restmanager.ForgotPasswordreset(_userid, Confirmpassword.Text.Trim()));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -268,15 +268,7 @@ namespace Quadator
                         // posted back to the main thread with BeginInvokeOnMainThread.
                         new Thread(async () =>
                         {
-                            Like response;
-                            try
-                            {
-                                response = await App.restmanager.Likeresult(Constants.LoginUser.id, _action, _currentmatch.id, true);
-                            }
-                            catch (Exception ex)
-                            {
-                                response = new Like { error = ex.Message };
-                            }
+                            var response = await Helperclass.CallServer(() => App.restmanager.Likeresult(Constants.LoginUser.id, _action, _currentmatch.id, true));
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 if (response.error == null)

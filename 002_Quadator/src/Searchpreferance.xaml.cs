@@ -217,22 +217,15 @@ namespace Quadator
 
                             // Edit mode updates the existing user; any other mode creates the
                             // account through Signupdetail.
-                            try
+                            if (App.profilesetupmode == "edit")
                             {
-                                if (App.profilesetupmode == "edit")
-                                {
-                                    response = await App.restmanager.Edituser(Constants.LoginUser, true);
-                                }
-                                else
-                                {
-                                    response = await App.restmanager.Signupdetail(Constants.LoginUser);
-                                }
-                                response = response ?? new Signupdetaildata { error = "No response" };
+                                response = await Helperclass.CallServer(() => App.restmanager.Edituser(Constants.LoginUser, true));
                             }
-                            catch (Exception ex)
+                            else
                             {
-                                response = new Signupdetaildata { error = ex.Message };
+                                response = await Helperclass.CallServer(() => App.restmanager.Signupdetail(Constants.LoginUser));
                             }
+                            response = response ?? new Signupdetaildata { error = "No response" };
 
 
                             Device.BeginInvokeOnMainThread(() =>

@@ -115,15 +115,7 @@ namespace Quadator
                             // call returns before the response arrives; every UI change afterwards
                             // is marshalled back through BeginInvokeOnMainThread.
                             new Thread(async () => {
-                                Signupdata list;
-                                try
-                                {
-                                    list = await App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim());
-                                }
-                                catch (Exception ex)
-                                {
-                                    list = new Signupdata { error = ex.Message };
-                                }
+                                Signupdata list = await Helperclass.CallServer(() => App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim()));
 
                                 Device.BeginInvokeOnMainThread(() => {
                                     if (list.error == null)

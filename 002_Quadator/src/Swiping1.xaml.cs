@@ -110,15 +110,7 @@ namespace Quadator
                         // answer is saved. Tapping again starts another request.
                         Thread thread = new Thread(async () => {
 
-                            Rateuser response;
-                            try
-                            {
-                                response = await App.restmanager.DatingAnswer(Constants.LoginUser.id,_userid,_action,true);
-                            }
-                            catch (Exception ex)
-                            {
-                                response = new Rateuser { error = ex.Message };
-                            }
+                            var response = await Helperclass.CallServer(() => App.restmanager.DatingAnswer(Constants.LoginUser.id,_userid,_action,true));
 
                             // Success needs both a null error and this exact message text. Any
                             // other message with a null error does nothing: the popup stays open

@@ -272,15 +272,7 @@ namespace Quadator
 
                         // Sends the three grades (1 to 5) from a new thread. When answer is not
                         // "yes", accuracy is still 0 here and is sent as 0.
-                        Rateuser response;
-                        try
-                        {
-                            response = await App.restmanager.Rateuser(Constants.LoginUser.id, userid, answer, accuracy, quility, follow, matchusergender, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Rateuser { error = ex.Message };
-                        }
+                        Rateuser response = await Helperclass.CallServer(() => App.restmanager.Rateuser(Constants.LoginUser.id, userid, answer, accuracy, quility, follow, matchusergender, true));
                         if (response.error == null)
                         {
                             // Local state changes only when the message matches this exact text. A

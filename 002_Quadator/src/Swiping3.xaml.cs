@@ -110,15 +110,7 @@ namespace Quadator
                 {
                     new Thread(async () =>
                     {
-                        Blockuser response;
-                        try
-                        {
-                            response = await App.restmanager.Blockuser(Constants.LoginUser.id, blockuserid, blockcomment, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Blockuser { error = ex.Message };
-                        }
+                        var response = await Helperclass.CallServer(() => App.restmanager.Blockuser(Constants.LoginUser.id, blockuserid, blockcomment, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -23,15 +23,7 @@ namespace Quadator
                     (new System.Threading.Thread(async () =>
                     {
 
-                        Unragisterdevice response;
-                        try
-                        {
-                            response = await App.restmanager.Unragisterdevicetoken(Constants.LoginUser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Unragisterdevice { error = ex.Message };
-                        }
+                        var response = await Helperclass.CallServer(() => App.restmanager.Unragisterdevicetoken(Constants.LoginUser.id, true));
                         // The request completes on a background thread, so the alerts, state
                         // resets and navigation are marshalled to the main thread.
                         Device.BeginInvokeOnMainThread(() =>
@@ -136,15 +128,7 @@ namespace Quadator
                     (new System.Threading.Thread(async () =>
                     {
 
-                        Deleteaccount response;
-                        try
-                        {
-                            response = await App.restmanager.Deleteaccount(Constants.LoginUser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Deleteaccount { error = ex.Message };
-                        }
+                        var response = await Helperclass.CallServer(() => App.restmanager.Deleteaccount(Constants.LoginUser.id, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -70,15 +70,7 @@ namespace Quadator
                     {                        
                         // The request runs on a new thread. Anything that touches the page must go
                         // through BeginInvokeOnMainThread, as the callback below does.
-                        Userdetail response;
-                        try
-                        {
-                            response = await App.restmanager.Getuser(Constants.LoginUser.id, Constants.LoginUser.id, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Userdetail { error = ex.Message };
-                        }
+                        Userdetail response = await Helperclass.CallServer(() => App.restmanager.Getuser(Constants.LoginUser.id, Constants.LoginUser.id, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             // An error value of null means success. The profile preview is pushed
@@ -539,15 +531,7 @@ namespace Quadator
                         // This sends the switch's current state, which is already the new value.
                         // The local potentialMatches is updated only when the server reports no
                         // error. On failure the switch keeps the new state.
-                        Hideuser response;
-                        try
-                        {
-                            response = await App.restmanager.Hideuserprofile(Constants.LoginUser.id, profilehide.IsToggled, true);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Hideuser { error = ex.Message };
-                        }
+                        Hideuser response = await Helperclass.CallServer(() => App.restmanager.Hideuserprofile(Constants.LoginUser.id, profilehide.IsToggled, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)

@@ -66,15 +66,7 @@ namespace Quadator
                         // If this call throws, it happens inside the async lambda on the worker
                         // thread, so the catch in this method does not see it and the indicator
                         // stays visible.
-                        Verificationphonedata response;
-                        try
-                        {
-                            response = await App.restmanager.Verificationphone(Constants.LoginUser.id,_phoneno);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Verificationphonedata { error = ex.Message };
-                        }
+                        var response = await Helperclass.CallServer(() => App.restmanager.Verificationphone(Constants.LoginUser.id,_phoneno));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                            if (response.error == null)

@@ -85,15 +85,7 @@ namespace Quadator
                         // vcode.Text is read from the worker thread here. It was checked as
                         // non-blank before the thread started, but the user can still edit it
                         // while the request is pending.
-                        Verificationcodedata response;
-                        try
-                        {
-                            response = await App.restmanager.Verificationcode(_userid, vcode.Text,_fromscreen);
-                        }
-                        catch (Exception ex)
-                        {
-                            response = new Verificationcodedata { error = ex.Message };
-                        }
+                        Verificationcodedata response = await Helperclass.CallServer(() => App.restmanager.Verificationcode(_userid, vcode.Text,_fromscreen));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error==null)

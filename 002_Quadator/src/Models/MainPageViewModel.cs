@@ -140,15 +140,7 @@ namespace Quadator.Models
                                 // change.
                                 new Thread(async () =>
                                 {
-                                    Chatinitate response;
-                                    try
-                                    {
-                                        response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        response = new Chatinitate { error = ex.Message };
-                                    }
+                                    var response = await Helperclass.CallServer(() => App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true));
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
                                         if (response.error == null)
@@ -216,15 +208,7 @@ namespace Quadator.Models
                             {
                                 new Thread(async () =>
                                 {
-                                    Chatinitate response;
-                                    try
-                                    {
-                                        response = await App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true);
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        response = new Chatinitate { error = ex.Message };
-                                    }
+                                    var response = await Helperclass.CallServer(() => App.restmanager.Chatinitate(Constants.LoginUser.id, _mycontact.id, true));
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
                                         if (response.error == null)
