@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Quadator
 {
     /// <summary>
@@ -7,5 +9,17 @@ namespace Quadator
     {
         public long lastreadTime;
         public long lastUnreadCount;
+    }
+
+    public static class UnReadMessageStats
+    {
+        #region Public Members
+
+        /// <summary>
+        /// Starts null and must be assigned before use.
+        /// </summary>
+        public static Dictionary<string, ChannelStats> AllChannels;
+
+        #endregion
     }
 }

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using Xamarin.Forms;
-
 namespace Quadator
 {
     public enum TransitionType
@@ -14,17 +11,5 @@ namespace Quadator
         SlideFromRight = 2,
         SlideFromTop = 3,
         SlideFromBottom = 4
-    }
-
-    public static class UnReadMessageStats
-    {
-        #region Public Members
-
-        /// <summary>
-        /// Starts null and must be assigned before use.
-        /// </summary>
-        public static Dictionary<string, ChannelStats> AllChannels;
-
-        #endregion
     }
 }
