@@ -111,7 +111,7 @@ namespace Quadator
             {
                 // The error text goes back to the caller inside the model, and the exception is
                 // also reported to Crashlytics under a tag naming this method.
-                _users.error = ex.Message.ToString();
+                _users.error = ex.Message;
                 Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(ex, "Apiservice-login"));
             }
             return _users;
@@ -443,7 +443,7 @@ namespace Quadator
                 var keyValues = new List<KeyValuePair<string, string>>
                 {
                     new KeyValuePair<string, string>("aId", _userid.ToString()),
-                    new KeyValuePair<string, string>("action", _status.ToString()),
+                    new KeyValuePair<string, string>("action", _status),
                     new KeyValuePair<string, string>("bId", _intersteduser.ToString()),
                     new KeyValuePair<string, string>("userId", Constants.LoginUser.id.ToString())
 

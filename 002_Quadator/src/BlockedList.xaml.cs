@@ -41,8 +41,7 @@ namespace Quadator
                     // back through BeginInvokeOnMainThread.
                     new Thread(async () =>
                     {
-                        Userlikes c = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, false));
-                        Userlikes response = c;
+                        Userlikes response = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, false));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             // A null result takes this branch and only hides the indicator.

@@ -312,7 +312,7 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-						Userdetail response = await Helperclass.CallServer(() => App.restmanager.Getuser((int)Constants.LoginUser.id, (int)Constants.LoginUser.id, true));
+						Userdetail response = await Helperclass.CallServer(() => App.restmanager.Getuser(Constants.LoginUser.id, Constants.LoginUser.id, true));
 						Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -382,7 +382,7 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult((int)Constants.LoginUser.id, "false", (int)_currentmatch.id, true));
+                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult(Constants.LoginUser.id, "false", _currentmatch.id, true));
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -466,7 +466,7 @@ namespace Quadator
 						RActiveIndicator.IsVisible = true;
 						new Thread(async () =>
 						{
-                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult((int)Constants.LoginUser.id, "true", (int)_currentmatch.id, true));
+                        Like response = await Helperclass.CallServer(() => App.restmanager.Likeresult(Constants.LoginUser.id, "true", _currentmatch.id, true));
                         Device.BeginInvokeOnMainThread(() =>
 						{
 							if (response.error == null)
@@ -686,7 +686,7 @@ namespace Quadator
 					RActiveIndicator.IsVisible = true;
 					new Thread(async () =>
 					{
-                    Findmatch Response = await Helperclass.CallServer(() => App.restmanager.Findmatches((int)Constants.LoginUser.id, true));
+                    Findmatch Response = await Helperclass.CallServer(() => App.restmanager.Findmatches(Constants.LoginUser.id, true));
                     Device.BeginInvokeOnMainThread(() =>
 						{
 						if (Response.error == null)

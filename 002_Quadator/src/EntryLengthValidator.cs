@@ -35,11 +35,11 @@ namespace Quadator
             {
                 if (entry.Text.Length < MinLength)
                 {
-                    ((Entry)sender).TextColor = Color.Red;
+                    entry.TextColor = Color.Red;
                 }
                 else
                 {
-                    ((Entry)sender).TextColor = Color.Black;
+                    entry.TextColor = Color.Black;
                 }
             }
         }

@@ -105,8 +105,7 @@ namespace Quadator
             // This decides what "Keep matching" does. Only "dashboard" is treated specially there.
             fromscreen = _fromscreen;
 
-            List<ProfileImage> images = new List<ProfileImage>();
-            images = Constants.LoginUser.profileImages;
+            List<ProfileImage> images = Constants.LoginUser.profileImages;
             // The image marked isProfileImage "true" (case-insensitive) is used first, then the
             // first image in the list. The bundled "dummyprofile" is used when the list is empty.
             if (images.Count > 0)

@@ -82,8 +82,8 @@ namespace Quadator
                 // The "next step" moves to the carousel child right after this page; if this page
                 // is the last child, the index is past the end, and the exception is logged rather
                 // than shown.
-                int currentpage_index = ((MultiPage<ContentPage>)App.mainCarouselPage).Children.IndexOf(((MultiPage<ContentPage>)App.mainCarouselPage).CurrentPage);
-                ((MultiPage<ContentPage>)App.mainCarouselPage).CurrentPage = ((MultiPage<ContentPage>)App.mainCarouselPage).Children[currentpage_index + 1];
+                int currentpage_index = App.mainCarouselPage.Children.IndexOf(App.mainCarouselPage.CurrentPage);
+                App.mainCarouselPage.CurrentPage = App.mainCarouselPage.Children[currentpage_index + 1];
             }
             catch (Exception ex)
             {
@@ -118,7 +118,7 @@ namespace Quadator
                 ind9.IsVisible = false;
                 // Only as many dots as carousel children are shown; children beyond the ninth get
                 // no dot. Example: 6 children show ind1 to ind6 and hide ind7 to ind9.
-                for (int i = 0; i <= ((MultiPage<ContentPage>)App.mainCarouselPage).Children.Count - 1; i++)
+                for (int i = 0; i <= App.mainCarouselPage.Children.Count - 1; i++)
                 {
                     switch (i + 1)
                     {

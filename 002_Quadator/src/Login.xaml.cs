@@ -211,7 +211,7 @@ namespace Quadator
 								if (response.error == "VERIFICATION_PENDING")
 								{
 									User1.id = response.data.userId; //also called again in verification step, needed when user tries to login when closed at verification step
-									Constants.LoginUser = (User1);
+									Constants.LoginUser = User1;
 									if (Constants.UseTokens)
 									{
 										if (!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)
@@ -231,7 +231,7 @@ namespace Quadator
 								else if (response.error == "SIGNUP_THREE_STEP_PENDING")
 								{
 									User1.id = response.data.userId;
-									Constants.LoginUser = (User1);
+									Constants.LoginUser = User1;
 									if (Constants.UseTokens)
 									{
 										if (!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)

@@ -137,18 +137,16 @@ namespace Quadator
                     RActiveIndicator.IsVisible = true;
                     new Thread(async () =>
                     {
-                        Userlikes c = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, true));
-                        Userlikes response = c;
+                        Userlikes response = await Helperclass.CallServer(() => App.restmanager.Getmylikes(Constants.LoginUser.id, true));
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (response.error == null)
                             {
                                 if (response.message == "Request completed successfully.")
                                 {
-                                    List<MyLikes> matchlist = new List<MyLikes>();
                                     // Matches with a null isChatInitiated are dropped first, so
                                     // the ToLower calls below cannot hit null.
-                                    matchlist = response.data.myCompletedMatch.FindAll(x => x.isChatInitiated != null).ToList();
+                                    List<MyLikes> matchlist = response.data.myCompletedMatch.FindAll(x => x.isChatInitiated != null);
                                     if (matchlist.FindAll(x => x.isChatInitiated.ToLower() == "true").Count > 0)
                                     {
 
@@ -260,7 +258,7 @@ namespace Quadator
                 if (_pendingUlikes != null && _pendingUlikes.Count > 0)
                 {
                     String _profileImage = "";
-                    StackLayout pendinglikeslayout = new StackLayout
+                    StackLayout pendinglikes = new StackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.Start,
@@ -271,12 +269,10 @@ namespace Quadator
                         Spacing= Device.RuntimePlatform == "Android" ? -3 : 0,
                         BackgroundColor = Color.Transparent
                     };
-                    var pendinglikes = pendinglikeslayout;
 
-                    List<ProfileImage> makePicture = new List<ProfileImage>();
                     // Uses the first like's main photo, then its first photo, then a bundled
                     // placeholder.
-                    makePicture = _pendingUlikes[0].profileImages;
+                    List<ProfileImage> makePicture = _pendingUlikes[0].profileImages;
                     if (makePicture.Count > 0)
                     {
                         ProfileImage MainImage = makePicture.Find(x => x.isProfileImage.ToLower() == "true");
@@ -306,7 +302,6 @@ namespace Quadator
                         Spacing = 0,
                         BackgroundColor = Color.Transparent
                     };
-                    var images = pendingimgs;
 
                     FFImageLoading.Forms.CachedImage ProfileImg = new FFImageLoading.Forms.CachedImage
                     {
@@ -353,9 +348,9 @@ namespace Quadator
                     };
 
 
-                        images.Children.Add(ProfileImg);
-                        images.Children.Add(countImg);
-                        images.Children.Add(countLbl);
+                        pendingimgs.Children.Add(ProfileImg);
+                        pendingimgs.Children.Add(countImg);
+                        pendingimgs.Children.Add(countLbl);
 
                         Label Pendinglikedtext = new Label
                         {
@@ -369,7 +364,7 @@ namespace Quadator
                             BackgroundColor = Color.Transparent
                         };
 
-                        pendinglikes.Children.Add(images);
+                        pendinglikes.Children.Add(pendingimgs);
                         pendinglikes.Children.Add(Pendinglikedtext);
 
                         var recognizers2 = new TapGestureRecognizer();
@@ -561,7 +556,7 @@ namespace Quadator
                             }
                         }
 
-                        StackLayout pendinglikeslayout = new StackLayout
+                        StackLayout pendinglikes = new StackLayout
                         {
                             Orientation = StackOrientation.Vertical,
                             HorizontalOptions = LayoutOptions.Start,
@@ -572,9 +567,8 @@ namespace Quadator
                             Spacing = Device.RuntimePlatform == "Android" ? -1 : 3,
                             BackgroundColor = Color.Transparent
                         };
-                        var pendinglikes = pendinglikeslayout;
 
-                        StackLayout imgFrame = new StackLayout
+                        StackLayout imgSection = new StackLayout
                         {
                             Orientation = StackOrientation.Horizontal,
                             HorizontalOptions = LayoutOptions.Center,
@@ -582,13 +576,11 @@ namespace Quadator
                             Margin = new Thickness(0, 0, 0, 0),
                             BackgroundColor = Color.Transparent
                         };
-                        var imgSection = imgFrame;
 
                      
 
                         String ImageSource = "";
-                        List<ProfileImage> makeImage = new List<ProfileImage>();
-                        makeImage = _mypendinglikes.profileImages;
+                        List<ProfileImage> makeImage = _mypendinglikes.profileImages;
                         if (makeImage.Count > 0)
                         {
                             ProfileImage MainImage = makeImage.Find(x => x.isProfileImage.ToLower() == "true");

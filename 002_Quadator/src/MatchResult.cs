@@ -169,7 +169,7 @@ namespace Quadator
             {
                 // Each entry checked before a match needs a non-null isProfileImage, because
                 // ToLower on null throws.
-                var istrue = profileImages.Find(x => x.isProfileImage.ToLower() == ("true"));
+                var istrue = profileImages.Find(x => x.isProfileImage.ToLower() == "true");
                 if (istrue != null)
                 {
                     result = istrue.imagePath;

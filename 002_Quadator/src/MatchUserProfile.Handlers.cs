@@ -25,25 +25,25 @@ namespace Quadator {
 							six.Source = "rowmarker";
 							break;
 						case 1:
-							if (e.ScrollY < 455d) {
+							if (e.ScrollY < 455) {
 								first.Source = "rowmarker";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 455d) {
+							} else if (e.ScrollY >= 455) {
 								first.Source = "graydot";
 								six.Source = "rowmarker";
 							}
 
 							break;
 						case 2:
-							if (e.ScrollY < 455d) {
+							if (e.ScrollY < 455) {
 								first.Source = "rowmarker";
 								second.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 455d && e.ScrollY < 880d) {
+							} else if (e.ScrollY >= 455 && e.ScrollY < 880) {
 								first.Source = "graydot";
 								second.Source = "rowmarker";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 880d) {
+							} else if (e.ScrollY >= 880) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								six.Source = "rowmarker";
@@ -51,22 +51,22 @@ namespace Quadator {
 
 							break;
 						case 3:
-							if (e.ScrollY < 455d) {
+							if (e.ScrollY < 455) {
 								first.Source = "rowmarker";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 455d && e.ScrollY < 880d) {
+							} else if (e.ScrollY >= 455 && e.ScrollY < 880) {
 								first.Source = "graydot";
 								second.Source = "rowmarker";
 								third.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 880d && e.ScrollY <= 1330d) {
+							} else if (e.ScrollY >= 880 && e.ScrollY <= 1330) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "rowmarker";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 1330d) {
+							} else if (e.ScrollY > 1330) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";
@@ -75,31 +75,31 @@ namespace Quadator {
 
 							break;
 						case 4:
-							if (e.ScrollY < 455d) {
+							if (e.ScrollY < 455) {
 								first.Source = "rowmarker";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								fourth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 455d && e.ScrollY < 880d) {
+							} else if (e.ScrollY >= 455 && e.ScrollY < 880) {
 								first.Source = "graydot";
 								second.Source = "rowmarker";
 								third.Source = "graydot";
 								fourth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 880d && e.ScrollY <= 1330d) {
+							} else if (e.ScrollY >= 880 && e.ScrollY <= 1330) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "rowmarker";
 								fourth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 1330d && e.ScrollY <= 1780d) {
+							} else if (e.ScrollY > 1330 && e.ScrollY <= 1780) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								fourth.Source = "rowmarker";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 1780d) {
+							} else if (e.ScrollY > 1780) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";
@@ -109,42 +109,42 @@ namespace Quadator {
 
 							break;
 						case 5:
-							if (e.ScrollY < 455d) {
+							if (e.ScrollY < 455) {
 								first.Source = "rowmarker";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								fourth.Source = "graydot";
 								fifth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 455d && e.ScrollY < 880d) {
+							} else if (e.ScrollY >= 455 && e.ScrollY < 880) {
 								first.Source = "graydot";
 								second.Source = "rowmarker";
 								third.Source = "graydot";
 								fourth.Source = "graydot";
 								fifth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY >= 880d && e.ScrollY <= 1330d) {
+							} else if (e.ScrollY >= 880 && e.ScrollY <= 1330) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "rowmarker";
 								fourth.Source = "graydot";
 								fifth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 1330d && e.ScrollY <= 1780d) {
+							} else if (e.ScrollY > 1330 && e.ScrollY <= 1780) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								fourth.Source = "rowmarker";
 								fifth.Source = "graydot";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 1780d && e.ScrollY <= 2230d) {
+							} else if (e.ScrollY > 1780 && e.ScrollY <= 2230) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";
 								fourth.Source = "graydot";
 								fifth.Source = "rowmarker";
 								six.Source = "graydot";
-							} else if (e.ScrollY > 2230d) {
+							} else if (e.ScrollY > 2230) {
 								first.Source = "graydot";
 								second.Source = "graydot";
 								third.Source = "graydot";

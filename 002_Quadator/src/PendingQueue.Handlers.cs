@@ -297,12 +297,11 @@ namespace Quadator
                                             {
                                                 ((TransitionNavigationPage)Parent).TransitionType = TransitionType.SlideFromRight;
                                                 //currentmatch contains current swipped user id
-                                                List<ProfileImage> imageStrings = new List<ProfileImage>();
                                                 // The profile image is the one whose isProfileImage
                                                 // text equals "true", ignoring case. If none is
                                                 // marked, the first image is used. If there are no
                                                 // images, an empty path is passed.
-                                                imageStrings = _currentmatch.profileImages;
+                                                List<ProfileImage> imageStrings = _currentmatch.profileImages;
                                                 string imageString = "";
                                                 if (imageStrings.Count > 0)
                                                 {

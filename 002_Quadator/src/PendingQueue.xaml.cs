@@ -287,8 +287,7 @@ namespace Quadator
                     {
                         string userid = Constants.LoginUser.id.ToString(); // id of the active user
                         string matchId = _myMatchlist.matchId.ToString(); // id of the profile to whom we have to accept the match 
-                        Userlikes c = await Helperclass.CallServer(() => App.restmanager.AcceptMatch(userid, matchId));   // service to accept the match
-                        Userlikes response = c;
+                        Userlikes response = await Helperclass.CallServer(() => App.restmanager.AcceptMatch(userid, matchId));   // service to accept the match
                         Device.BeginInvokeOnMainThread(() =>
                         {
 

@@ -82,7 +82,7 @@ namespace Quadator
                             // so GetlocationAsync returns before a position arrives. Other code
                             // should wait for Constants.LocationWaitflag to become true, not for
                             // this method.
-                            new System.Threading.Thread(new System.Threading.ThreadStart(async () =>
+                            new System.Threading.Thread(async () =>
                             {
                                 try
                                 {
@@ -106,7 +106,7 @@ namespace Quadator
                                 // after a timeout or an exception. True means the attempt is
                                 // finished, not that a location was obtained.
                                 Constants.LocationWaitflag = true;
-                            })).Start();
+                            }).Start();
                         }
                         else if (status != PermissionStatus.Unknown)
                         {

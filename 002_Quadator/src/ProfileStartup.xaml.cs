@@ -343,11 +343,11 @@ namespace Quadator
             {
                 // Setting CurrentPage below raises OnCurrentPageChanged again while the outer
                 // handler is still running. The blocked page therefore never stays shown.
-                int PreviousIndex = ((MultiPage<ContentPage>)(App.mainCarouselPage)).Children.IndexOf(((MultiPage<ContentPage>)(App.mainCarouselPage)).CurrentPage);
+                int PreviousIndex = App.mainCarouselPage.Children.IndexOf(App.mainCarouselPage.CurrentPage);
                 // Prevents Children[-1] when the current page is the first one.
                 if (PreviousIndex < 1)
                     PreviousIndex = 1;
-                ((MultiPage<ContentPage>)(App.mainCarouselPage)).CurrentPage = ((MultiPage<ContentPage>)(App.mainCarouselPage)).Children[PreviousIndex - 1];
+                App.mainCarouselPage.CurrentPage = App.mainCarouselPage.Children[PreviousIndex - 1];
             }
             catch (Exception ex)
 

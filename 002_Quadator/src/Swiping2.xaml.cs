@@ -267,7 +267,7 @@ namespace Quadator
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    (new System.Threading.Thread((System.Threading.ThreadStart)(async () =>
+                    new System.Threading.Thread(async () =>
                     {
 
                         // Sends the three grades (1 to 5) from a new thread. When answer is not
@@ -326,7 +326,7 @@ namespace Quadator
                             });
 
                         }
-                    }))).Start();
+                    }).Start();
 
                 }
                 else

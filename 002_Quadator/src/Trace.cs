@@ -16,8 +16,7 @@ namespace Quadator
         {
             try
             {
-                string _error = "";
-                _error = DateTime.Now.ToString() + ": " + error + " method name: " + methodname + ",platform: " + Plugin.DeviceInfo.CrossDeviceInfo.Current.Platform;
+                string _error = DateTime.Now.ToString() + ": " + error + " method name: " + methodname + ",platform: " + Plugin.DeviceInfo.CrossDeviceInfo.Current.Platform;
                 Crashlytics.Instance.Log(_error);
             }
             catch (Exception e)
@@ -34,8 +33,7 @@ namespace Quadator
         {
             try
             {
-                string _error = "";
-                _error = DateTime.Now.ToString() + ": " + error + " method name: " + methodname + ",platform: " + Plugin.DeviceInfo.CrossDeviceInfo.Current.Platform;
+                string _error = DateTime.Now.ToString() + ": " + error + " method name: " + methodname + ",platform: " + Plugin.DeviceInfo.CrossDeviceInfo.Current.Platform;
                 Crashlytics.Instance.Log(_error, priority);
             }
             catch (Exception e)

@@ -203,7 +203,7 @@ namespace Quadator
                 // Cleared so that SetInitiateEditMode below inserts the initiate page into the new
                 // carousel, which sets the flag again.
                 App.isInitatedSectionAdded = false;
-                foreach (ContentPage page in ((CarouselPage)App.mainCarouselPage).Children)
+                foreach (ContentPage page in App.mainCarouselPage.Children)
                 {
                     // Pages are matched by their full type name as a string. Renaming the class or
                     // the namespace makes this match fail without any error.
@@ -212,7 +212,7 @@ namespace Quadator
                         ((ProfileSetup1)page).SetInitiateEditMode();
                         if (App.isInitatedSectionAdded == true)
                         {
-                            ((InitiateRequest)((CarouselPage)App.mainCarouselPage).Children[1]).SetInitiateEditMode();
+                            ((InitiateRequest)App.mainCarouselPage.Children[1]).SetInitiateEditMode();
                         }
                         break;
 
@@ -220,7 +220,7 @@ namespace Quadator
 
                 }
 
-                foreach (ContentPage page in ((CarouselPage)App.mainCarouselPage).Children)
+                foreach (ContentPage page in App.mainCarouselPage.Children)
                 {
                     if (page.GetType().ToString() == "Quadator.ProfileSetup2")
                     {
@@ -234,7 +234,7 @@ namespace Quadator
                 // over.
                 if (App.isAgeAbove25)
                 {
-                    foreach (ContentPage page in ((CarouselPage)App.mainCarouselPage).Children)
+                    foreach (ContentPage page in App.mainCarouselPage.Children)
                     {
                         if (page.GetType().ToString() == "Quadator.ProfileSetup3")
                         {
@@ -359,23 +359,22 @@ namespace Quadator
                 // becomes "Asian,\r\nEast Indian".
                 ethni = ethni.Replace(",", ",\r\n");
                 ethvalue.Text = ethni;
-                System.Collections.Generic.List<ProfileImage> Data = new System.Collections.Generic.List<ProfileImage>();
-                Data = Constants.LoginUser.profileImages;
+                var images = Constants.LoginUser.profileImages;
                 // An empty image list shows the placeholder. Otherwise the image flagged as the
                 // profile image is used, or the first image when none is flagged.
-                if (Data.Count > 0)
+                if (images.Count > 0)
                 {
                     // isProfileImage is a string, so it is compared case-insensitively against
                     // "true". Find returns the first image that matches.
-                    ProfileImage users = Data.Find(x => x.isProfileImage.ToLower() == "true");
+                    ProfileImage profileImage = images.Find(x => x.isProfileImage.ToLower() == "true");
 
-                    if (users != null)
+                    if (profileImage != null)
                     {
-                        proimage.Source = users.imagePath;
+                        proimage.Source = profileImage.imagePath;
                     }
                     else
                     {
-                        proimage.Source = Data[0].imagePath;
+                        proimage.Source = images[0].imagePath;
                     }
 
                 }
