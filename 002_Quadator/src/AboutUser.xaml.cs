@@ -364,7 +364,7 @@ namespace Quadator
                                         // built.
                                         if (_profileimages.Count < Constants.maxProfileImagesCount)
                                         {
-                                            var lastitems = Constants.ChangedProfileImages.FindAll(x => x.imagePath == "AddButton.png").ToList();
+                                            var lastitems = Constants.ChangedProfileImages.FindAll(x => x.imagePath == "AddButton.png");
                                             if (lastitems.Count() > 0)
                                             {
                                                 imagecount = Constants.ChangedProfileImages.Count;
@@ -588,7 +588,7 @@ namespace Quadator
                                     _profileimages.RemoveAt(_imageindex - 1);
                                     if (_profileimages.Count < Constants.maxProfileImagesCount)
                                     {
-                                        var lastitems = Constants.ChangedProfileImages.FindAll(x => x.imagePath == "AddButton.png").ToList();
+                                        var lastitems = Constants.ChangedProfileImages.FindAll(x => x.imagePath == "AddButton.png");
                                         if (lastitems.Count() > 0)
                                         {
                                             imagecount = Constants.ChangedProfileImages.Count;

@@ -95,9 +95,9 @@ namespace Quadator
 					return;
 				}
 
-				var tap = Regex.Match(email.Text.ToLower().Trim(), @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$");
+				var emailMatch = Regex.Match(email.Text.ToLower().Trim(), @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$");
 
-				if (tap.Success)
+				if (emailMatch.Success)
 				{
 					PerformLoginV2();
 				}
@@ -205,13 +205,13 @@ namespace Quadator
 							{
 								// A pending-signup reply carries only a userId, so a new User
 								// holding that id becomes the login user for the next step.
-								User User1 = new User();
+								User pendingUser = new User();
 								// These error strings must match the server's text exactly;
 								// anything unmatched falls to the last branch.
 								if (response.error == "VERIFICATION_PENDING")
 								{
-									User1.id = response.data.userId; //also called again in verification step, needed when user tries to login when closed at verification step
-									Constants.LoginUser = User1;
+									pendingUser.id = response.data.userId; //also called again in verification step, needed when user tries to login when closed at verification step
+									Constants.LoginUser = pendingUser;
 									if (Constants.UseTokens)
 									{
 										if (!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)
@@ -230,8 +230,8 @@ namespace Quadator
 								}
 								else if (response.error == "SIGNUP_THREE_STEP_PENDING")
 								{
-									User1.id = response.data.userId;
-									Constants.LoginUser = User1;
+									pendingUser.id = response.data.userId;
+									Constants.LoginUser = pendingUser;
 									if (Constants.UseTokens)
 									{
 										if (!string.IsNullOrEmpty(Constants.LoginUser.token) && !string.IsNullOrWhiteSpace(Constants.LoginUser.token) && Constants.LoginUser.token.Length > 15)

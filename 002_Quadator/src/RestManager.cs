@@ -148,9 +148,6 @@ namespace Quadator
             return restService.Deleteaccount(currentid, isRefereshRequired);
         }
 
-        /// <summary>
-        /// Coordinates are forwarded without range checks.
-        /// </summary>
         public Task<Userlikes> AcceptMatch(string userid, string matchId, bool isRefereshRequired = true)
         {
             return restService.AcceptMatch(userid, matchId, isRefereshRequired);
@@ -161,6 +158,9 @@ namespace Quadator
             return restService.Updateprofile(encryptedData, isRefereshRequired);
         }
 
+        /// <summary>
+        /// Coordinates are forwarded without range checks.
+        /// </summary>
         public Task<Updatelocation> Updatelocation(int currentid,double Latitude, double Longitude, bool isRefereshRequired = true)
         {
             return restService.Updatelocation(currentid, Latitude,Longitude, isRefereshRequired);

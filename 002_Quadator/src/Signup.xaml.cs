@@ -115,18 +115,18 @@ namespace Quadator
                             // call returns before the response arrives; every UI change afterwards
                             // is marshalled back through BeginInvokeOnMainThread.
                             new Thread(async () => {
-                                Signupdata list = await Helperclass.CallServer(() => App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim()));
+                                Signupdata response = await Helperclass.CallServer(() => App.restmanager.Signup(fullname.Text, email.Text.Trim(), Password.Text.Trim()));
 
                                 Device.BeginInvokeOnMainThread(() => {
-                                    if (list.error == null)
+                                    if (response.error == null)
                                     {
                                         // Success is recognised only by an exact match on the
                                         // server's message text; a null error with any other
                                         // message falls through with no alert, and only the final
                                         // line below hides the indicator.
-                                        if (list.message == "SignupOne request completed successfully.")
+                                        if (response.message == "SignupOne request completed successfully.")
                                         {
-                                            user.id = list.data.userId;
+                                            user.id = response.data.userId;
                                             Constants.LoginUser = user;
                                             (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
                                             App.MainNavigationPage.PushAsync(new Verification("signup"));
@@ -142,18 +142,18 @@ namespace Quadator
                                     else
                                     {
                                         // The branches for an already registered email read
-                                        // list.data.profileStatus and list.data.message, so they
+                                        // response.data.profileStatus and response.data.message, so they
                                         // rely on the server sending data whenever it sends these
                                         // messages.
-                                        if (list.message == "Email is already registered." && list.data.profileStatus.ToLower() == "active")
+                                        if (response.message == "Email is already registered." && response.data.profileStatus.ToLower() == "active")
                                         {
                                             DisplayAlert("Information", Constants.Login_useridcheck, "Ok");
                                             RActiveIndicator.IsVisible = false;                                     
 
                                         }
-                                        else if (list.message == "Email is already registered." && list.data.profileStatus.ToLower() == "progressive")
+                                        else if (response.message == "Email is already registered." && response.data.profileStatus.ToLower() == "progressive")
                                         {
-                                            user.id = list.data.userId;
+                                            user.id = response.data.userId;
                                             Constants.LoginUser = user;
                                             (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
                                             App.MainNavigationPage.PushAsync(new Verification("signup"));
@@ -161,9 +161,9 @@ namespace Quadator
                                             RActiveIndicator.IsVisible = false;
 
                                         }
-                                        else if (list.message == "Email is already registered." && list.data.profileStatus.ToLower() == "verified")
+                                        else if (response.message == "Email is already registered." && response.data.profileStatus.ToLower() == "verified")
                                         {
-                                            user.id = list.data.userId;
+                                            user.id = response.data.userId;
                                             Constants.LoginUser = user;
                                             (this.Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
                                             App.MainNavigationPage.PushAsync(new ProfileStartup());
@@ -171,17 +171,17 @@ namespace Quadator
                                             RActiveIndicator.IsVisible = false;
 
                                         }
-                                        else if (list.message == "Email is already registered with another password." && list.data.message.ToLower() == "EXISTING_USER_PSEUDO_ATTEMPT".ToLower())
+                                        else if (response.message == "Email is already registered with another password." && response.data.message.ToLower() == "EXISTING_USER_PSEUDO_ATTEMPT".ToLower())
                                         {
                                             DisplayAlert("Information", Constants.partially_signup, "Ok");
                                             RActiveIndicator.IsVisible = false;
                                         }
-                                        else if (list.message == "Email is already registered with another Name." && list.data.message.ToLower() == "EXISTING_USER_NAME_MISMATCH".ToLower())
+                                        else if (response.message == "Email is already registered with another Name." && response.data.message.ToLower() == "EXISTING_USER_NAME_MISMATCH".ToLower())
                                         {
                                             DisplayAlert("Information", Constants.partially_signup, "Ok");
                                             RActiveIndicator.IsVisible = false;
                                         }
-                                        else if(list.error == "TOKEN_PASSED_ID_NOT_FOUND")
+                                        else if(response.error == "TOKEN_PASSED_ID_NOT_FOUND")
                                         {
                                             RActiveIndicator.IsVisible = false;
                                             DisplayAlert("Information", Constants.Isprofiledelete, "Ok");
@@ -193,7 +193,7 @@ namespace Quadator
                                         else
                                         {
                                             DisplayAlert("Information", Constants.internet_connectivity_check, "Ok");
-                                            Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(list.error, "Signup"));
+                                            Crashlytics.Instance.RecordException(Helperclass.GenerateExceptionData(response.error, "Signup"));
                                             RActiveIndicator.IsVisible = false;
                                         }
                                     }

@@ -52,13 +52,13 @@ namespace Quadator
                                 // Login is pushed first so the stack is never empty while the
                                 // pages below it are removed.
                                 App.MainNavigationPage.PushAsync(new Login());
-                                // temp is Login's index. For a stack of Home, Profile and Login,
-                                // Count is 3, so temp is 2 and the loop removes index 1, then
+                                // loginIndex is Login's index. For a stack of Home, Profile and Login,
+                                // Count is 3, so loginIndex is 2 and the loop removes index 1, then
                                 // index 0, leaving only Login.
-                                int temp = App.MainNavigationPage.Navigation.NavigationStack.Count - 1;
+                                int loginIndex = App.MainNavigationPage.Navigation.NavigationStack.Count - 1;
                                 // Removing from the highest index down keeps the lower indices
                                 // valid as the stack shrinks.
-                                for (int index = temp - 1; index >= 0; index--)
+                                for (int index = loginIndex - 1; index >= 0; index--)
                                 {
                                     App.MainNavigationPage.Navigation.RemovePage(App.MainNavigationPage.Navigation.NavigationStack[index]);
                                 }
@@ -155,8 +155,8 @@ namespace Quadator
                                 // This push is the one that uses the slide transition set on the
                                 // line above.
                                 App.MainNavigationPage.PushAsync(new Login());
-                                int temp = App.MainNavigationPage.Navigation.NavigationStack.Count - 1;
-                                for (int index = temp - 1; index >= 0; index--)
+                                int loginIndex = App.MainNavigationPage.Navigation.NavigationStack.Count - 1;
+                                for (int index = loginIndex - 1; index >= 0; index--)
                                 {
                                     App.MainNavigationPage.Navigation.RemovePage(App.MainNavigationPage.Navigation.NavigationStack[index]);
                                 }
