@@ -292,7 +292,7 @@ namespace Quadator
         private void chatnext()
         {
 			(Parent as TransitionNavigationPage).TransitionType = TransitionType.SlideFromRight;
-			App.MainNavigationPage.PushAsync(new MatchQueue()); ;
+			App.MainNavigationPage.PushAsync(new MatchQueue());
 		}
         private void NextClicked(object sender, EventArgs e)
         {
