@@ -24,7 +24,7 @@ namespace Quadator.Droid
 
             // Notification channels exist only from API 26 (Android 8.0), so the channel ID and
             // name are set only on those devices.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 PushNotificationManager.DefaultNotificationChannelId = "DefaultChannel";
                 PushNotificationManager.DefaultNotificationChannelName = "General";
