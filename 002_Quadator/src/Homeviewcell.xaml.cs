@@ -117,8 +117,7 @@ namespace Quadator
             {
                 // The transition is set on the app's navigation page; the cell's own parent is
                 // its list.
-                var parent = App.MainNavigationPage;
-                parent.TransitionType = TransitionType.SlideFromTop;
+                App.MainNavigationPage.TransitionType = TransitionType.SlideFromTop;
 
                 // The popup gets the Id and Fullname of the profile bound when the tap happens.
                 await App.Navigation.PushPopupAsync(new Swiping3(currentItem.Id, currentItem.Fullname));

@@ -126,31 +126,40 @@ namespace Quadator
                             ind1.IsVisible = true;
                             // The child index is zero-based, so dot i+1 stands for child i and is
                             // marked current when it equals childposition.
-                            SetDotImages(childposition, i, ind1); continue;
+                            SetDotImages(childposition, i, ind1);
+                            break;
                         case 2:
                             ind2.IsVisible = true;
-                            SetDotImages(childposition, i, ind2); continue;
+                            SetDotImages(childposition, i, ind2);
+                            break;
                         case 3:
                             ind3.IsVisible = true;
-                            SetDotImages(childposition, i, ind3); continue;
+                            SetDotImages(childposition, i, ind3);
+                            break;
                         case 4:
                             ind4.IsVisible = true;
-                            SetDotImages(childposition, i, ind4); continue;
+                            SetDotImages(childposition, i, ind4);
+                            break;
                         case 5:
                             ind5.IsVisible = true;
-                            SetDotImages(childposition, i, ind5); continue;
+                            SetDotImages(childposition, i, ind5);
+                            break;
                         case 6:
                             ind6.IsVisible = true;
-                            SetDotImages(childposition, i, ind6); continue;
+                            SetDotImages(childposition, i, ind6);
+                            break;
                         case 7:
                             ind7.IsVisible = true;
-                            SetDotImages(childposition, i, ind7); continue;
+                            SetDotImages(childposition, i, ind7);
+                            break;
                         case 8:
                             ind8.IsVisible = true;
-                            SetDotImages(childposition, i, ind8); continue;
+                            SetDotImages(childposition, i, ind8);
+                            break;
                         case 9:
                             ind9.IsVisible = true;
-                            SetDotImages(childposition, i, ind9); continue;
+                            SetDotImages(childposition, i, ind9);
+                            break;
                     }
                 }
             }
