@@ -948,32 +948,9 @@ namespace Quadator
         /// </summary>
         void CountImages()
         {
-            profilePic_imageupload1.TextColor = Color.FromHex("#aeaeae");
-            if (imgpath1 != null && imgpath1 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            if (imgpath2 != null && imgpath2 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            if (imgpath3 != null && imgpath3 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            if (imgpath4 != null && imgpath4 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            if (imgpath5 != null && imgpath5 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            if (imgpath6 != null && imgpath6 != "")
-            {
-                profilePic_imageupload1.TextColor = Color.FromHex("#551d5b");
-            }
-            profilePic_imageupload1.Text = new[] { imgpath1, imgpath2, imgpath3, imgpath4, imgpath5, imgpath6 }.Count(path => !string.IsNullOrEmpty(path)) + "/6";
+            int filled = new[] { imgpath1, imgpath2, imgpath3, imgpath4, imgpath5, imgpath6 }.Count(path => !string.IsNullOrEmpty(path));
+            profilePic_imageupload1.TextColor = Color.FromHex(filled > 0 ? "#551d5b" : "#aeaeae");
+            profilePic_imageupload1.Text = filled + "/6";
         }
         void Delpoup_Removeclicked(System.Object sender, System.EventArgs e)
         {
