@@ -204,7 +204,7 @@ namespace Quadator
                                     // Non-initiated matches become expiring pending circles;
                                     // pending likes with direction "Uliked" are grouped into one
                                     // "Likes" bubble.
-                                    Getpendingmatch(matchlist.FindAll(x => x.isChatInitiated.ToLower() == "false").ToList(), response.data.myPendingMatch.FindAll(x => x.likedDirection == "Uliked"));
+                                    Getpendingmatch(matchlist.FindAll(x => x.isChatInitiated.ToLower() == "false"), response.data.myPendingMatch.FindAll(x => x.likedDirection == "Uliked"));
                                     RActiveIndicator.IsVisible = false;
                                 }
                             }
